@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace TorveTia.ValraDex.Container
 {
@@ -55,6 +56,18 @@ namespace TorveTia.ValraDex.Container
                 return ForceValue;
             }
          
+        }
+
+        /// <summary>
+        /// The items of list at the given indices, in the order of the indices: {a, b, c} with
+        /// {2, 0} gives {c, a}.
+        /// </summary>
+        public static List<T> Reduce<T>(this List<T> list, List<int> indices)
+        {
+            List<T> result = new List<T>();
+            foreach (int index in indices)
+                result.Add(list[index]);
+            return result;
         }
     }
 }

@@ -665,10 +665,10 @@ namespace TorveTia.ValraDex.FileSystem
         /// <returns></returns>
         public static string ChangeFolderRelative(String baseFolder, String relativePath)
         {
-            if (baseFolder.isEmptyString(true))
+            if (TextFunctions.isEmptyString(baseFolder, true))
                 throw new FileNotFoundException("The base folder cannot be empty!");
 
-            if (baseFolder.isEmptyString(true))
+            if (TextFunctions.isEmptyString(relativePath, true))
                 throw new FileNotFoundException("The relative path cannot be empty!");
 
             // A file given as base is replaced by its folder.

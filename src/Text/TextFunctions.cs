@@ -374,7 +374,7 @@ namespace TorveTia.ValraDex.Text
                 return isEmptyString(ConversionFunctions.toString(o, ""));
         }
 
-        public static bool isEmptyString(string s)
+        public static bool isEmptyString(this string s)
         {
             return isEmptyString(s, false);
         }
@@ -440,7 +440,7 @@ namespace TorveTia.ValraDex.Text
         /// <summary>
         /// A null array counts as containing an empty entry; an empty array does not.
         /// </summary>
-        public static bool AtLeastOneIsNullOrEmpty(string[] ss)
+        public static bool AtLeastOneIsNullOrEmpty(params string[] ss)
         {
             bool ret = false;
 
@@ -706,7 +706,7 @@ namespace TorveTia.ValraDex.Text
         /// <param name="prefix">The String which should be removed.</param>
         /// <param name="ignoreCase">if <c>true</c> ignore case.</param>
         /// <returns></returns>
-        public static string removeBeginningString(string s, string prefix, bool ignoreCase)
+        public static string removeBeginningString(this string s, string prefix, bool ignoreCase)
         {
             string sRet = s;
             if (s == null)
@@ -743,7 +743,7 @@ namespace TorveTia.ValraDex.Text
         /// <param name="suffix">The String which should be removed.</param>
         /// <param name="ignoreCase">if <c>true</c> ignore case.</param>
         /// <returns></returns>
-        public static string removeEndingString(string s, string suffix, bool ignoreCase)
+        public static string removeEndingString(this string s, string suffix, bool ignoreCase)
         {
             string sRet = s;
             if (s == null)

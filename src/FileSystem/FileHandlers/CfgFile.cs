@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using System.Web.UI.WebControls;
 using System.Xml;
 
-using TorveTia.ValraDex.Formating.Xml;
 using TorveTia.ValraDex.Text;
 
 

@@ -6,6 +6,16 @@ using System.Windows.Forms;
 namespace TorveTia.ValraDex.Forms.Controls
 {
     /// <summary>
+    /// Tells whether listItem stands for item (UpdateItem).
+    /// </summary>
+    public delegate bool CompareListItemDelegate<T>(T listItem, T item);
+
+    /// <summary>
+    /// Reads a value from a control (GetValue).
+    /// </summary>
+    public delegate TResult ControlFunc<TControl, TResult>(TControl control);
+
+    /// <summary>
     /// Class for GUI thread-safe control modifications.
     /// </summary>
     public static class ControlHelper
