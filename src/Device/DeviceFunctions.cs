@@ -5,11 +5,11 @@ namespace TorveTia.ValraDex.Device
     public class DeviceFunctions
     {
         /// <summary>
-        /// Returns null, not an empty list, so callers must check for null.
+        /// The serial port names the system has; an empty list when there are none.
         /// </summary>
         public static List<string> GetCOMPorts()
         {
-            return null;
+            return new List<string>(System.IO.Ports.SerialPort.GetPortNames());
         }
     }
 }

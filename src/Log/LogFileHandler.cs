@@ -269,8 +269,8 @@ namespace TorveTia.ValraDex.Log
         public static void writeToLogFileError()
         {
             String s = getLogFileError();
-            // Unlike the other error writes, this passes false as the write condition.
-            FileSystemFunctions.WriteToTextFile(s, "", true, true, false, LogFileHandler.writeTimeStamp());
+            // Appends an empty line only, like writeToLogFileInfo().
+            FileSystemFunctions.WriteToTextFile(s, "", true, true, true, false);
         }
 
         public static void writeToLogFileError(String strContent)

@@ -225,6 +225,11 @@ namespace TorveTia.ValraDex.Network
                 }
             }
 
+            if (mode != 0 && ret.Count > 0)
+            {
+                ret = new List<string>() { mode < 0 ? ret[0] : ret[ret.Count - 1] };
+            }
+
             return ret;
         }
 

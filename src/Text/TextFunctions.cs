@@ -562,11 +562,13 @@ namespace TorveTia.ValraDex.Text
                             }
                         case 0: //Replace String
                             {
-                                throw new NotImplementedException("TextFunctions.ModifyString(replace)!");
+                                ret = ReplaceWith(ret, newContentPart, iIndex, iIndex + item.Length);
+                                return ret;
                             }
                         case 1: //Insert after the String
                             {
-                                throw new NotImplementedException("TextFunctions.ModifyString(insert after)!");
+                                ret = ret.Insert(iIndex + item.Length, newContentPart);
+                                return ret;
                             }
                         default:
                             {

@@ -11,7 +11,21 @@ namespace TorveTia.ValraDex.Forms.Controls
         {
             bool ret = false;
 
-
+            // Like ControlHelpers.AllTextBoxesSet: a null binding source gives false, and one
+            // property value that is null or empty text gives false.
+            if (bs != null)
+            {
+                ret = true;
+                System.ComponentModel.PropertyDescriptorCollection properties = bs.GetItemProperties(null);
+                foreach (object item in bs)
+                {
+                    foreach (System.ComponentModel.PropertyDescriptor property in properties)
+                    {
+                        if (Text.TextFunctions.isEmptyString(property.GetValue(item)))
+                            return false;
+                    }
+                }
+            }
 
             return ret;
         }

@@ -615,7 +615,9 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory.SchemaExtender
             String parameter = "-f output.ldf -d \"cn=" + (classCN ?? "").Replace("\"", "") + ",cn=schema,cn=configuration," + (baseDN ?? "").Replace("\"", "") + "\"";
             try
             {
-                Process.Start(path, parameter);
+                // ldifde writes output.ldf into the working folder; its lines are the answer.
+                Process.Start(path, parameter).WaitForExit();
+                return new List<string>(System.IO.File.ReadAllLines("output.ldf"));
             }
             catch (Exception)
             {
