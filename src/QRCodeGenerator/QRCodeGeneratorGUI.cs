@@ -385,7 +385,7 @@ namespace QRCodeGenerator
       string manualPath = QRCodeGeneratorHelpers.GetOWAManualPath();
       if (FileSystemFunctions.FileExists(manualPath))
       {
-        Process.Start(manualPath);
+        QRCodeGeneratorHelpers.OpenWithDesktop(manualPath);
       }
       else
       {
@@ -395,7 +395,7 @@ namespace QRCodeGenerator
 
     private void tsmiVisitTorveTiaOnTheWeb_Click(object sender, EventArgs e)
     {
-      Process.Start(QRCodeGeneratorHelpers.GetManufacturerUrl());
+      QRCodeGeneratorHelpers.OpenWithDesktop(QRCodeGeneratorHelpers.GetManufacturerUrl());
     }
 
     private void tsmiAbout_Click(object sender, EventArgs e)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Net.Mail;
@@ -112,6 +113,18 @@ namespace QRCodeGenerator
         public static String GetManufacturerUrl()
         {
             return GetSetting(ManufacturerUrl);
+        }
+
+        /// <summary>
+        /// Opens a file or web address with the desktop's opener. Mono on Linux no longer hands
+        /// Process.Start(target) on to it, so xdg-open is started there directly.
+        /// </summary>
+        public static void OpenWithDesktop(String target)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start(new ProcessStartInfo("xdg-open", "\"" + target + "\"") { UseShellExecute = false });
+            else
+                Process.Start(target);
         }
 
         /// <summary>
