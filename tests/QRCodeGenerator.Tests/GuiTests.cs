@@ -10,6 +10,7 @@ using TorveTia.QRCodeLibrary.Encoding.Windows.Forms;
 using TestSupport;
 using Xunit;
 using static QRCodeGenerator.Tests.Harness;
+using static TestSupport.Dialogs;
 
 namespace QRCodeGenerator.Tests
 {

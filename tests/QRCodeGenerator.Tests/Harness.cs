@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using TorveTia.ValraDex.Configuration;
@@ -13,8 +12,8 @@ using ZXing;
 namespace QRCodeGenerator.Tests
 {
     /// <summary>
-    /// Opens the program's window on a settings file of the test's own, answers the modal dialogs
-    /// that open meanwhile, and decodes the QR codes written.
+    /// Opens the program's window on a settings file of the test's own, answers its file dialog and
+    /// decodes the QR codes written.
     /// </summary>
     internal static class Harness
     {
@@ -54,58 +53,6 @@ namespace QRCodeGenerator.Tests
         }
 
         /// <summary>
-        /// Runs action; each modal dialog that opens meanwhile is noted as "caption: message" and
-        /// handed to answer, which must close it.
-        /// </summary>
-        public static List<String> Answer(Action action, Action<Form> answer)
-        {
-            List<String> seen = new List<String>();
-            HashSet<Form> handled = new HashSet<Form>();
-            Timer timer = new Timer() { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !handled.Contains(f)).ToList())
-                {
-                    handled.Add(f);
-                    seen.Add(f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f));
-                    try
-                    {
-                        answer(f);
-                    }
-                    catch (Exception)
-                    {
-                        f.Close();
-                        throw;
-                    }
-                }
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            return seen;
-        }
-
-        public static List<String> AnswerOK(Action action)
-        {
-            return Answer(action, f => f.AcceptButton.PerformClick());
-        }
-
-        /// <summary>
-        /// Types text into the first text or combo box of the dialog, then presses its OK button.
-        /// </summary>
-        public static void Enter(Form dialog, String text)
-        {
-            AllControls(dialog).First(c => c is TextBox || c is ComboBox).Text = text;
-            dialog.AcceptButton.PerformClick();
-        }
-
-        /// <summary>
         /// Mono's file dialog: types the file name into its name box and presses Save.
         /// </summary>
         public static void SaveAs(Form fileDialog, String fileName)
@@ -113,16 +60,6 @@ namespace QRCodeGenerator.Tests
             object owner = fileDialog.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fileDialog);
             ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner)).Text = fileName;
             fileDialog.AcceptButton.PerformClick();
-        }
-
-        public static IEnumerable<Control> AllControls(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (Control child in AllControls(c))
-                    yield return child;
-            }
         }
 
         public static String Decode(String pngFile)
