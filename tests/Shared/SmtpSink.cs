@@ -74,7 +74,7 @@ namespace TestSupport
         public static byte[] Attachment(String message)
         {
             String[] lines = message.Replace("\r", "").Split('\n');
-            int i = Array.FindIndex(lines, l => l.IndexOf("attachment", StringComparison.OrdinalIgnoreCase) >= 0);
+            int i = Array.FindIndex(lines, l => l.StartsWith("Content-Disposition: attachment", StringComparison.OrdinalIgnoreCase));
             while (lines[i].Length > 0)
                 i++;
             StringBuilder base64 = new StringBuilder();

@@ -21,13 +21,8 @@ namespace TorveTia.ValraDex.Forms.Dialogs
             if (items.Count > 0)
                 comboBox.SelectedIndex = 0;
 
-            if (InputBox.ShowInputDialog(caption, label, comboBox) != DialogResult.OK)
-                return null;
-
-            if (comboBox.SelectedItem == null && allowOtherValues)
-                return comboBox.Text;
-
-            return comboBox.SelectedItem;
+            return InputBox.ShowInputDialog<object>(caption, label, comboBox, () =>
+                allowOtherValues && comboBox.Text != Convert.ToString(comboBox.SelectedItem) ? comboBox.Text : comboBox.SelectedItem, null);
         }
     }
 }

@@ -17,17 +17,14 @@ namespace TorveTia.ValraDex.Forms.Dialogs
             TextBox textBox = new TextBox();
             textBox.Text = defaultValue;
 
-            if (ShowInputDialog(caption, prompt, textBox) == DialogResult.OK)
-                return textBox.Text;
-
-            return "";
+            return ShowInputDialog(caption, prompt, textBox, () => textBox.Text, "");
         }
 
         /// <summary>
-        /// Shows input below a label, with OK (Enter) and Cancel (Escape) buttons, and disposes the
-        /// dialog when it is closed.
+        /// Shows input below a label, with OK (Enter) and Cancel (Escape) buttons. On OK the answer
+        /// is read from input before the dialog is disposed; on Cancel it is cancelValue.
         /// </summary>
-        internal static DialogResult ShowInputDialog(String caption, String label, Control input)
+        internal static T ShowInputDialog<T>(String caption, String label, Control input, Func<T> answer, T cancelValue)
         {
             using (Form form = new Form())
             {
@@ -46,7 +43,7 @@ namespace TorveTia.ValraDex.Forms.Dialogs
                 form.AcceptButton = ok;
                 form.CancelButton = cancel;
 
-                return form.ShowDialog();
+                return form.ShowDialog() == DialogResult.OK ? answer() : cancelValue;
             }
         }
     }
