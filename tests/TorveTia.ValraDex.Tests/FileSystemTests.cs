@@ -48,7 +48,7 @@ namespace TorveTia.ValraDex.Tests
             Assert.Equal(1, FileSystemFunctions.GetFolderCountOfFolder(Path.Combine(folder, "c"), "*", SearchOption.TopDirectoryOnly));
             Assert.Equal(3, FileSystemFunctions.GetFilesCountOfFolder(folder, "*.txt", SearchOption.AllDirectories));
             Assert.Equal(new[] { "a.txt" }, FileSystemFunctions.GetFilesOfFolders(folder, "*.txt", SearchOption.TopDirectoryOnly));
-            Assert.Equal(1, FileSystemFunctions.GetFilesRecursive(folder, false).Count);
+            Assert.Single(FileSystemFunctions.GetFilesRecursive(folder, false));
             Assert.Equal(3 + 5, FileSystemFunctions.GetFilesRecursive(folder, true).Count);
 
             Assert.True(FileSystemFunctions.DeleteFilesByPattern(Path.Combine(folder, "z"), "*.txt"));

@@ -176,7 +176,7 @@ namespace TorveTia.ValraDex.Tests
             Assert.False(TreeViewHelpers.NodeWithTagExists(tree.Nodes, tag, true));
             Assert.Equal(new[] { "Other" }, root.Nodes.Cast<TreeNode>().Select(n => n.Text));
             TreeViewHelpers.RemoveAllNodesWithText(tree, "other", StringComparison.OrdinalIgnoreCase);
-            Assert.Equal(0, root.Nodes.Count);
+            Assert.Empty(root.Nodes);
             Assert.Equal(2, tree.Nodes.Count);
         }
 
