@@ -70,9 +70,17 @@ namespace QRCodeGenerator.Tests
             }
         }
 
+        /// <summary>
+        /// The PNGs hold only the QR code on white, so they are read as pure QR codes: ZXing's
+        /// finder-pattern search misses a few valid codes, and its 1D readers may take a row for
+        /// another barcode.
+        /// </summary>
         public static String Decode(Bitmap bitmap)
         {
-            Result result = new BarcodeReader().Decode(bitmap);
+            BarcodeReader reader = new BarcodeReader();
+            reader.Options.PureBarcode = true;
+            reader.Options.PossibleFormats = new List<BarcodeFormat> { BarcodeFormat.QR_CODE };
+            Result result = reader.Decode(bitmap);
             return result == null ? null : result.Text;
         }
 
