@@ -179,7 +179,7 @@ namespace TorveTia.ValraDex.Development
                 // Matches only direct children of knownBase. For base "com", "com/foo" is
                 // accepted, but "com/foo/bar" has a '/' after index 4 and is rejected.
                 if (rg.Type == RetroguardLineTypes.PackageMap
-                    && rg.Original.StartsWith(knownBase)
+                    && rg.Original.StartsWith(knownBase + "/")
                     && rg.Obfuscated.Equals(toResolve)
                     && (rg.Original.IndexOf('/', (knownBase.Length + 1)) == -1))
                 {
@@ -198,7 +198,7 @@ namespace TorveTia.ValraDex.Development
             {
                 if (rg.Valid && rg.Type == RetroguardLineTypes.ClassMap
                     && knownBase != null
-                    && rg.Original.StartsWith(knownBase)
+                    && rg.Original.StartsWith(knownBase + "/")
                     && rg.Obfuscated.Equals(toResolve)
                     && (rg.Original.IndexOf('/', (knownBase.Length + 1)) == -1))
                 {
@@ -216,7 +216,7 @@ namespace TorveTia.ValraDex.Development
             {
                 if (rg.Valid && rg.Type == RetroguardLineTypes.MethodMap
                     && knownBase != null
-                    && rg.Original.StartsWith(knownBase)
+                    && rg.Original.StartsWith(knownBase + "/")
                     && rg.Obfuscated.Equals(toResolve)
                     && (rg.Original.IndexOf('/', (knownBase.Length + 1)) == -1))
                 {

@@ -549,7 +549,7 @@ namespace TorveTia.ValraDex.FileSystem
             if (suffix != null)
                 fn = fn + suffix;
 
-            fn = Path.ChangeExtension(fn, Path.GetExtension(filename));
+            fn = fn + Path.GetExtension(filename);
 
             if (backupFolder != null)
                 fn = Path.Combine(backupFolder, fn);

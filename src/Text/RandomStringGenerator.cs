@@ -193,10 +193,10 @@ namespace TorveTia.ValraDex.Text
                         }
                 } //Switch end
 
-                // An odd selector takes a digit. The index is the upper bound times randomVal,
-                // rounded by Convert.ToInt32, which rounds halves to even: with ten digits and
-                // 0.5, 9 * 0.5 = 4.5 gives index 4.
-                if (selector % 2 != 0)
+                // An odd selector takes a digit, unless the number key is empty. The index is the
+                // upper bound times randomVal, rounded by Convert.ToInt32, which rounds halves to
+                // even: with ten digits and 0.5, 9 * 0.5 = 4.5 gives index 4.
+                if (selector % 2 != 0 && Numbers.Length > 0)
                 {
                     // Generating RandomNumber
                     while (rownum < 0)

@@ -522,24 +522,28 @@ namespace TorveTia.ValraDex.Text
             // appears as line feed then carriage return, which is what the backward search looks
             // for.
             string tmp = TextFunctions.Reverse(content.Substring(0, startIndex));
-            int iPos = 0;
+            int iPos = -1;
             for (int i = 0; i <= linesBackwards; i++)
             {
-                iPos = tmp.IndexOf("\n\r", iPos);
+                iPos = tmp.IndexOf("\n\r", iPos + 1);
+                if (iPos == -1)
+                    break;
             }
             if (iPos == -1)
                 iPos = 0;
             else
                 iPos = startIndex - iPos;
 
-            int iPos2 = startIndex;
+            int iPos2 = startIndex - 1;
 
             for (int i = 0; i <= linesForwards; i++)
             {
-                iPos2 = content.IndexOf("\r\n", iPos2);
+                iPos2 = content.IndexOf("\r\n", iPos2 + 1);
+                if (iPos2 == -1)
+                    break;
             }
 
-            ret = content.Substring(iPos, iPos2 - iPos - 1);
+            ret = content.Substring(iPos, iPos2 - iPos);
 
             return ret;
         }
@@ -551,7 +555,7 @@ namespace TorveTia.ValraDex.Text
             foreach (string item in findPatterns)
             {
                 iIndex = ret.IndexOf(item, StringComparison.InvariantCultureIgnoreCase);
-                if (iIndex > 0)
+                if (iIndex >= 0)
                 {
                     switch (mode)
                     {

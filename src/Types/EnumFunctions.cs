@@ -29,12 +29,9 @@ namespace TorveTia.ValraDex.Types
             return Enum.GetValues(typeof(T)).Cast<T>();
         }
 
-        /// <summary>
-        /// Cast&lt;T&gt; over the names only succeeds when T is string.
-        /// </summary>
-        public static IEnumerable<T> GetNames<T>()
+        public static IEnumerable<string> GetNames<T>()
         {
-            return Enum.GetNames(typeof(T)).Cast<T>();
+            return Enum.GetNames(typeof(T));
         }
 
         /// <summary>

@@ -39,6 +39,7 @@ namespace TorveTia.ValraDex.Tests
             Assert.Equal(2, EnumFunctions.ParseEnum("blue", typeof(Colour), -1));
             Assert.Equal(-1, EnumFunctions.ParseEnum("purple", typeof(Colour), -1));
             Assert.Equal(new[] { Colour.Red, Colour.Green, Colour.Blue }, EnumFunctions.GetValues<Colour>().ToArray());
+            Assert.Equal(new[] { "Red", "Green", "Blue" }, EnumFunctions.GetNames<Colour>());
             Assert.Equal("Red colour", Colour.Red.GetEnumDescription());
             Assert.Null(Colour.Green.GetEnumDescription());
             Assert.Equal(new[] { "Red colour", "Blue colour" }, EnumFunctions.GetEnumDescriptions(typeof(Colour)));

@@ -49,8 +49,8 @@ namespace TorveTia.ValraDex.Tests
         [Fact]
         public void LogonNamesAreSplitIntoUserAndDomain()
         {
-            Assert.Equal(new[] { "anna", "example.org" }, ActiveDirectoryHelpers.RetrieveUsernameOrDomainName("anna@example.org"));
-            Assert.Equal("EXAMPLE", ActiveDirectoryHelpers.RetrieveUsernameOrDomainName("EXAMPLE\\anna", false));
+            Assert.Equal(new[] { "a", "example.org" }, ActiveDirectoryHelpers.RetrieveUsernameOrDomainName("a@example.org"));
+            Assert.Equal("X", ActiveDirectoryHelpers.RetrieveUsernameOrDomainName("X\\anna", false));
             Assert.Equal("anna", ActiveDirectoryHelpers.RetrieveUsernameOrDomainName("anna", true));
             Assert.Equal("anna", DirectoryServicesHelpers.parsesAMAAccountName("anna@example.org"));
             Assert.Equal("anna", DirectoryServicesHelpers.parsesAMAAccountName("EXAMPLE\\anna"));
@@ -72,7 +72,7 @@ namespace TorveTia.ValraDex.Tests
             attribute.AttributeSyntaxString = "2.5.5.9";
             Assert.Same(AttributeSyntax.INTEGER, attribute.AttributeSyntax);
             Assert.Null(AttributeSyntax.FromString("9.9"));
-            Assert.Same(AttributeSyntax.TIME, AttributeSyntax.FromActiveDirectorySyntax(System.DirectoryServices.ActiveDirectory.ActiveDirectorySyntax.UtcTime));
+            Assert.Same(AttributeSyntax.UNICODE, AttributeSyntax.FromActiveDirectorySyntax(System.DirectoryServices.ActiveDirectory.ActiveDirectorySyntax.DirectoryString));
 
             AuxiliaryClassSchema auxiliary = AuxiliaryClass();
             Assert.True(auxiliary.IsValid());

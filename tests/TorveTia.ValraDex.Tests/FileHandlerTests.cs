@@ -52,6 +52,16 @@ namespace TorveTia.ValraDex.Tests
         }
 
         [Fact]
+        public void CfgFileEditsOnlyTheWholeKeyAndExportsNoComments()
+        {
+            CfgFile cfg = new CfgFile(Temp.NewFile("net.cfg", "[Net]\nportal=intranet\nport=80\n[Old]\n;portal=81\n"));
+
+            Assert.True(cfg.setValue("Net", "port", "81", false));
+            Assert.True(cfg.setValue("Old", "port", "81", false));
+            Assert.Equal("<net><Net><portal>intranet</portal><port>81</port></Net><Old><port>81</port></Old></net>", cfg.exportToXml().OuterXml);
+        }
+
+        [Fact]
         public void CsvFileKeysRowsAndSavesChosenColumns()
         {
             String file = Temp.NewFile("people.csv", "Id;Name;Town\n1;Anna;Bern\n\n2;Beat;Chur\n1;Dup;Sion\n");
@@ -123,8 +133,10 @@ namespace TorveTia.ValraDex.Tests
             Assert.Equal(data, CommonFile.ToByteArray(merged));
             Assert.False(File.Exists(parts[0]));
 
-            List<String> thirds = CommonFile.SplitFileByNumber(source, folder, 3);
+            String partsFolder = Temp.NewFolder();
+            List<String> thirds = CommonFile.SplitFileByNumber(source, partsFolder, 3);
             Assert.Equal(new long[] { 834, 834, 832 }, thirds.Select(p => new FileInfo(p).Length));
+            Assert.All(thirds, p => Assert.Equal(partsFolder, Path.GetDirectoryName(p)));
             CommonFile.MergeFile(thirds, merged, false);
             Assert.Equal(data, CommonFile.ToByteArray(merged));
             Assert.Throws<ArgumentException>(() => CommonFile.SplitFileByNumber(source + ".none", folder, 3));

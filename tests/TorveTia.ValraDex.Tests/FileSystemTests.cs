@@ -92,7 +92,7 @@ namespace TorveTia.ValraDex.Tests
             String stamp = DateTime.Now.ToString("yyyyMMdd_HH");
             Assert.Equal("pre_data_post.bak", FileSystemFunctions.GetBackupFileName("/x/data.txt", ".bak", false, "{0}{fn}{1}{fe}", "pre_", "_post"));
             Assert.Equal("data.csv", FileSystemFunctions.GetBackupFileName("/x/data.txt", ".csv", false, "{fn}"));
-            Assert.Equal(Path.Combine("bk", "p_data_s.txt"), FileSystemFunctions.GetBackupFileName("bk", "/x/data.txt", "p_", "_s"));
+            Assert.Equal(Path.Combine("bk", "p_data.2024_s.txt"), FileSystemFunctions.GetBackupFileName("bk", "/x/data.2024.txt", "p_", "_s"));
             Assert.StartsWith(stamp, FileSystemFunctions.GetBackupFileName("/x/data.txt", false, 1));
             Assert.EndsWith(".txt", FileSystemFunctions.GetBackupFileName("/x/data.txt", false, 1));
             Assert.StartsWith("data_" + stamp, FileSystemFunctions.GetBackupFileName("/x/data.txt", false, 3));

@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Mail;
 using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Web;
 using TestSupport;
 using TorveTia.ValraDex.Log;
@@ -102,16 +104,19 @@ namespace TorveTia.ValraDex.Tests
         }
 
         [Fact]
-        public void HttpClientPostsFormsAndChecksConnections()
+        public async Task HttpClientPostsFormsAndChecksConnections()
         {
             LogFileHandler.setLogBaseFolder(Temp.NewFolder());
             EchoServer server = new EchoServer(FreePort());
             try
             {
-                HTTPFunctions.post(server.Url, new NameValueCollection { { "name", "a b&c" }, { "n", "1" } });
-                for (int i = 0; i < 100 && server.Posted.Count == 0; i++)
-                    Thread.Sleep(50);
-                Assert.Equal(new[] { "name=a+b%26c&n=1" }, server.Posted);
+                Task posts = Task.Run(() =>
+                {
+                    for (int i = 0; i < 3; i++)
+                        HTTPFunctions.post(server.Url, new NameValueCollection { { "name", "a b&c" }, { "n", "1" } });
+                });
+                Assert.Same(posts, await Task.WhenAny(posts, Task.Delay(TimeSpan.FromSeconds(20))));
+                Assert.Equal(Enumerable.Repeat("name=a+b%26c&n=1", 3), server.Posted);
 
                 Assert.True(NetworkFunctions.ConnectionAvailable(server.Url));
                 Assert.False(NetworkFunctions.ConnectionAvailable(server.Url + "missing"));

@@ -65,6 +65,20 @@ namespace TorveTia.ValraDex.Tests
         }
 
         [Fact]
+        public void OnlyPackagesUnderTheKnownBaseResolve()
+        {
+            List<RetroguardLine> lines = new[] { ".package_map com/shop a", ".package_map com/shopping b", ".package_map com/shop/cart a",
+                ".package_map com/shop/till b", ".class_map com/shop/cart/Basket c" }.Select(l => new RetroguardLine(l)).ToList();
+
+            String package = null;
+            RetroguardLine resolvedClass = null;
+            DeRetroguardHelpers.resolve("com", "a.a.c", lines, ref package, ref resolvedClass);
+            Assert.Equal("com/shop/cart", package);
+            Assert.Equal("com/shop/cart/Basket", resolvedClass.Original);
+            Assert.Equal("com/shop/till", DeRetroguardHelpers.resolvePackage("com/shop", "b", lines).Original);
+        }
+
+        [Fact]
         public void DevicesListPrintersAndSerialPortsOfThisMachine()
         {
             Assert.NotNull(PrinterFunctions.GetPrintersLocals());

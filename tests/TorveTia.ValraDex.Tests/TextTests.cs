@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using TorveTia.ValraDex.Conversion;
 using TorveTia.ValraDex.Text;
 using Xunit;
@@ -70,6 +71,16 @@ namespace TorveTia.ValraDex.Tests
             Assert.Equal("<html><body><p/></html>", TextFunctions.ModifyString(page, "<p/>", patterns, 0));
             Assert.Equal("<html><body></body><p/></html>", TextFunctions.ModifyString(page, "<p/>", patterns, 1));
             Assert.Equal(page, TextFunctions.ModifyString(page, "<p/>", new[] { "<nothing>" }, 0));
+            Assert.Equal("Hi Hello World", TextFunctions.ModifyString("Hello World", "Hi ", new[] { "hello" }, -1));
+        }
+
+        [Fact]
+        public void GetLinesCountsTheLinesAroundTheCaret()
+        {
+            String content = "L1\r\nL2\r\nL3\r\nL4\r\nL5";
+
+            Assert.Equal("L3", TextFunctions.GetLines(content, 9, 0, 0));
+            Assert.Equal("L2\r\nL3\r\nL4", TextFunctions.GetLines(content, 9, 1, 1));
         }
 
         [Fact]
@@ -91,7 +102,7 @@ namespace TorveTia.ValraDex.Tests
         }
 
         [Fact]
-        public void RandomTextKeepsToItsAlphabetAndLength()
+        public async Task RandomTextKeepsToItsAlphabetAndLength()
         {
             Assert.Matches("^[A-Z]{20}$", TextFunctions.GetRandomString(20, 1));
             Assert.Matches("^[a-z]{20}$", TextFunctions.GetRandomString(20, 2));
@@ -100,7 +111,9 @@ namespace TorveTia.ValraDex.Tests
 
             Assert.Matches("^[0-9]{12}$", new RandomStringGenerator(12, 1, -1).Generate());
             Assert.Matches("^[a-z]{12}$", new RandomStringGenerator(12, -1, 1).Generate());
-            Assert.Matches("^[XY]{30}$", new RandomStringGenerator(30, "xy", "", 1, 1).Generate());
+            Task<String> lettersOnly = Task.Run(() => new RandomStringGenerator(20, "abcdef", "", 1, 0).Generate());
+            Assert.Same(lettersOnly, await Task.WhenAny(lettersOnly, Task.Delay(TimeSpan.FromSeconds(10))));
+            Assert.Matches("^[A-F]{20}$", await lettersOnly);
             Assert.Equal("", new RandomStringGenerator(0).Generate());
         }
 

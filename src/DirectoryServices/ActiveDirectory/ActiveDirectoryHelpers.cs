@@ -115,13 +115,13 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory
             String lDomainName = "";
             String lUsername = "";
 
-            if (LogonInformation.IndexOf('@') > 1)
+            if (LogonInformation.IndexOf('@') > 0)
             {
                 lPosition = LogonInformation.IndexOf('@');
                 lUsername = LogonInformation.Substring(0, lPosition);
                 lDomainName = LogonInformation.Substring(lPosition + 1);
             }
-            else if (LogonInformation.IndexOf('\\') > 1)
+            else if (LogonInformation.IndexOf('\\') > 0)
             {
                 lPosition = LogonInformation.IndexOf('\\');
                 lUsername = LogonInformation.Substring(lPosition + 1);

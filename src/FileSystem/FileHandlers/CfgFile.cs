@@ -275,7 +275,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 						// The line without its comment character. It is reactivated only when the
 						// value is the same, so no duplicate is created.
 						string s2 = s.Substring(1).Trim();
-						if (s2.StartsWith(Entry)) {
+						if (s2.StartsWith(Entry + "=")) {
 							int idxEquals = s2.IndexOf("=");
 							if ((idxEquals > 0) && (Value == s2.Substring(idxEquals + 1).Trim())) {
 								// Auskommentierten Wert gleich "reaktivieren" ohne doppeltes Anlegen
@@ -285,7 +285,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 							CountOfKeysInSection = i;
 						}
 					} else {
-						if (s.StartsWith(Entry)) {
+						if (s.StartsWith(Entry + "=")) {
 							lines[i] = Entry + "=" + Value;
 							return true;
 						}
@@ -388,7 +388,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 					captionElement = xmlDocument.CreateElement(mCaption.Groups["caption"].Value.Trim());
 					rootElement.AppendChild(captionElement);
 				} 
-				else if (mEntry.Success) {
+				else if (mEntry.Success && !Regex.IsMatch(lines[i], "^[ \\t]*[" + CommentCharacters + "]")) {
 					XmlElement entryElement = xmlDocument.CreateElement(mEntry.Groups["entry"].Value.Trim());
 					// The value is parsed as markup: "a<b" throws, and "<x/>" becomes a child
 					// element.

@@ -125,10 +125,9 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 					Extension = "." + Extension;
 				
 				for (int i = 0; i < nNoofFiles; i++) {
-					string NewFilename = Path.GetDirectoryName(SourceFile) + "\\" + Path.GetFileName(SourceFile) + ".part." + i.ToString ().PadLeft(5, Convert.ToChar("0")) + Extension;
+					string NewFilename = Path.Combine(DestinationFolder, Path.GetFileName(SourceFile) + ".part." + i.ToString ().PadLeft(5, Convert.ToChar("0")) + Extension);
 					
 					FileStream writer = new FileStream(NewFilename, FileMode.Create, FileAccess.Write);
-					DestinationFolder = Path.GetDirectoryName(SourceFile);
 					
 					int read = 0;
 					byte[] buffer = new byte[nFileSize];

@@ -56,6 +56,7 @@ namespace TorveTia.ValraDex.Network.Http
                     myWriter.Close();
                 }
             }
+            objRequest.GetResponse().Close();
         }
 
         /// <summary>

@@ -155,7 +155,7 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory.SchemaExtender
                                                                          "2.5.5.12",
                                                                          64,
                                                                          "Unicode",
-                                                                         ActiveDirectorySyntax.CaseIgnoreString
+                                                                         ActiveDirectorySyntax.DirectoryString
                                                                      );
 
 
