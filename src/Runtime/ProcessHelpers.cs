@@ -17,9 +17,16 @@ namespace TorveTia.ValraDex.Runtime
             Process[] pRes = Process.GetProcesses();
             foreach (Process p in pRes)
             {
-                if (!p.ProcessName.Equals("System Idle Process") && !p.ProcessName.Equals("Idle") && !p.ProcessName.Equals("System"))
+                try
                 {
-                    ret.Add(p);
+                    if (!p.ProcessName.Equals("System Idle Process") && !p.ProcessName.Equals("Idle") && !p.ProcessName.Equals("System"))
+                    {
+                        ret.Add(p);
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // The process ended after the list was taken; Mono reads the name only now.
                 }
             }
             return ret;

@@ -68,6 +68,29 @@ namespace TorveTia.ValraDex.Tests
         }
 
         [Fact]
+        public void ProcessesThatEndWhileTheyAreListedAreSkipped()
+        {
+            ManualResetEventSlim stop = new ManualResetEventSlim();
+            Thread churn = new Thread(() =>
+            {
+                while (!stop.IsSet)
+                    using (Process p = Process.Start("true"))
+                        p.WaitForExit();
+            });
+            churn.Start();
+            try
+            {
+                for (int i = 0; i < 10; i++)
+                    Assert.Equal(0, ProcessHelpers.GetNumberOfRunningProcesses("no-such-program", StringComparison.Ordinal));
+            }
+            finally
+            {
+                stop.Set();
+                churn.Join();
+            }
+        }
+
+        [Fact]
         public void EnvironmentAndReflectionHelpers()
         {
             Assert.Equal(Environment.UserName, EnvironmentHelpers.GetCurrentUsernameOnly());
