@@ -542,6 +542,8 @@ namespace TorveTia.ValraDex.Text
                 if (iPos2 == -1)
                     break;
             }
+            if (iPos2 == -1)
+                iPos2 = content.Length;
 
             ret = content.Substring(iPos, iPos2 - iPos);
 

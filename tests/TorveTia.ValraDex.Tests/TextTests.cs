@@ -81,6 +81,8 @@ namespace TorveTia.ValraDex.Tests
 
             Assert.Equal("L3", TextFunctions.GetLines(content, 9, 0, 0));
             Assert.Equal("L2\r\nL3\r\nL4", TextFunctions.GetLines(content, 9, 1, 1));
+            Assert.Equal("L4\r\nL5", TextFunctions.GetLines(content, 17, 1, 0));
+            Assert.Equal("Hello", TextFunctions.GetLines("Hello", 2, 0, 0));
         }
 
         [Fact]
