@@ -12,10 +12,11 @@ namespace TorveTia.ValraDex.Compare
         {      
 
             // The attribute must be preceded by a space, and the lazy match stops at the first
-            // closing quote. Every occurrence in s is replaced.
+            // closing quote. Every occurrence in s is replaced. "$" is doubled, so the new value
+            // is written as given and not read as a substitution.
             string pattern = " " + attributeName + "=\"(.*?)\"";
             Regex rgx = new Regex(pattern);
-            return rgx.Replace(s, " " + attributeName + "=\"" + newAttributeValue + "\"");
+            return rgx.Replace(s, " " + attributeName + "=\"" + newAttributeValue.Replace("$", "$$") + "\"");
 
         }
 
@@ -62,7 +63,9 @@ namespace TorveTia.ValraDex.Compare
                     }
 
 
-                    s = s.Replace(toReplace, replaceWith);
+                    // Empty parentheses leave nothing to replace without replaceQuote.
+                    if (toReplace.Length > 0)
+                        s = s.Replace(toReplace, replaceWith);
                 }
             }
             else

@@ -202,8 +202,8 @@ namespace TorveTia.ValraDex.Compare
             if (OID != null)
             {
                 // The first arc must start with 1 to 9, and at least three arcs are needed:
-                // "1.2.3" passes, "1.2" fails.
-                const string pattern = @"^[1-9]\.?(\d+\.)+[0-9]+$";
+                // "1.2.3" passes, "1.2" and "12.3" fail.
+                const string pattern = @"^[1-9]\d*\.(\d+\.)+[0-9]+$";
                 return System.Text.RegularExpressions.Regex.IsMatch(OID, pattern);
             }
             else

@@ -29,8 +29,8 @@ namespace TorveTia.ValraDex.Network
             bool ret = false;
             try
             {
-                // For https the certificate policy is set before the request and cleared after a
-                // response is received.
+                // For https the certificate policy is set before the request and cleared in the
+                // finally block, also when the request fails.
                 if (HTTPFunctions.IsHttpsUrl(url)) { SSLCertificatePolicy.AcceptAllCertificats(); }
                 HttpWebRequest webReq = (HttpWebRequest)WebRequest.Create(url);
                 HttpWebResponse response = (HttpWebResponse)webReq.GetResponse();
@@ -44,12 +44,16 @@ namespace TorveTia.ValraDex.Network
                     response.Close();
                     ret = false;
                 }
-                if (HTTPFunctions.IsHttpsUrl(url)) { SSLCertificatePolicy.RemoveAllCertificates(); }
             }
             catch (WebException e)
             {
+                if (e.Response != null) { e.Response.Close(); }
                 LogFileHandler.writeToLogFileError("No connection to '" + url + "': ", e);
                 ret = false;
+            }
+            finally
+            {
+                if (HTTPFunctions.IsHttpsUrl(url)) { SSLCertificatePolicy.RemoveAllCertificates(); }
             }
 
             return ret;
@@ -61,8 +65,9 @@ namespace TorveTia.ValraDex.Network
         public static bool IsPingable(string hostname)
         {
             bool ret = false;
-            Ping ping = new Ping();
-            PingReply pingReply = ping.Send(hostname);
+            PingReply pingReply;
+            using (Ping ping = new Ping())
+                pingReply = ping.Send(hostname);
 
             if (pingReply.Status == IPStatus.Success)
             {
@@ -87,11 +92,13 @@ namespace TorveTia.ValraDex.Network
             bool ret = false;
             try
             {
-                Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, protocolType);
-                socket.Connect(ipAddress, portNumber);
-                if (socket.Connected)
-                    ret = true;
-                socket.Close();
+                using (Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, protocolType))
+                {
+                    socket.Connect(ipAddress, portNumber);
+                    if (socket.Connected)
+                        ret = true;
+                    socket.Close();
+                }
             }
             catch (SocketException e)
             {
@@ -123,6 +130,13 @@ namespace TorveTia.ValraDex.Network
                     ret = false;
                     break;
                 }
+            }
+
+            // A listening socket has no connection yet, but binding its port fails all the same.
+            foreach (IPEndPoint listener in properties.GetActiveTcpListeners())
+            {
+                if (listener.Port == port)
+                    ret = false;
             }
 
 

@@ -10,9 +10,9 @@ namespace TorveTia.ValraDex.Text
         #region "Variables"
 
         /// <summary>
-        /// Random generated number.
+        /// Cryptographic source of the random numbers, as passwords must not be predictable.
         /// </summary>
-        private readonly Random random = new Random();
+        private readonly System.Security.Cryptography.RandomNumberGenerator random = System.Security.Cryptography.RandomNumberGenerator.Create();
         /// <summary>
         /// The KeyLetters is how the random letters will be generated.
         /// It is also possible to make it Capital Sensitive, this way
@@ -164,9 +164,9 @@ namespace TorveTia.ValraDex.Text
             // Produces exactly Length characters; a Length of zero or less yields an empty string.
             for (int index = 1; index < Length + 1; index++)
             {
-                // One random value per character decides digit or letter, which array element is
-                // taken and, in mixed case mode, the case.
-                double randomVal = random.NextDouble();
+                // This random value decides digit or letter; the element taken and, in mixed case
+                // mode, the case each get a value of their own.
+                double randomVal = NextDouble();
 
                 rownum = -1; //Row number is required to generate Random Character from the Array
                 int selector;
@@ -194,22 +194,22 @@ namespace TorveTia.ValraDex.Text
                 } //Switch end
 
                 // An odd selector takes a digit, unless the number key is empty. The index is the
-                // upper bound times randomVal, rounded by Convert.ToInt32, which rounds halves to
-                // even: with ten digits and 0.5, 9 * 0.5 = 4.5 gives index 4.
+                // length times a new random value, truncated, so every digit is equally likely:
+                // with ten digits and 0.45, 10 * 0.45 = 4.5 gives index 4.
                 if (selector % 2 != 0 && Numbers.Length > 0)
                 {
                     // Generating RandomNumber
                     while (rownum < 0)
-                        rownum = Convert.ToInt32(Numbers.GetUpperBound(0) * randomVal);
+                        rownum = (int)(Numbers.Length * NextDouble());
                     randomStr.Append(Numbers[rownum]);
                     continue;
                 }
 
                 // Generating the letter to use
                 while (rownum < 0) //Keeping the Rownum positive number
-                    rownum = Convert.ToInt32(Letters.GetUpperBound(0) * randomVal);
-                // Letters use the same rounding: 26 letters and randomVal 0.5 give 25 * 0.5 =
-                // 12.5, so index 12.
+                    rownum = (int)(Letters.Length * NextDouble());
+                // Letters are chosen the same way: 26 letters and 0.5 give 26 * 0.5 = 13, so
+                // index 13.
                 string tempLetter = Letters[rownum].ToString();
                 // As with AlphanumericMode, only exactly -1 and 1 force lower or upper case; other
                 // values mix.
@@ -227,11 +227,9 @@ namespace TorveTia.ValraDex.Text
                         }
                     default:
                         {
-                            // The remainder is taken on a double, so any non-integral product
-                            // counts as nonzero and uppercases the letter. An exactly even
-                            // product, as when rownum is 0, keeps the case the letter has in
-                            // KeyLetters.
-                            if (((rownum * randomVal * 99) % 2) != 0)
+                            // Half of the letters, by a random value of their own, are
+                            // uppercased; the others keep the case they have in KeyLetters.
+                            if (NextDouble() < 0.5)
                             {
                                 tempLetter = Letters[rownum].ToString();
                                 tempLetter = tempLetter.ToUpper();
@@ -242,6 +240,16 @@ namespace TorveTia.ValraDex.Text
                 randomStr.Append(tempLetter);
             }
             return randomStr.ToString();
+        }
+
+        /// <summary>
+        /// A random value from 0 up to, but not including, 1, made of 53 random bits.
+        /// </summary>
+        private double NextDouble()
+        {
+            byte[] bytes = new byte[8];
+            random.GetBytes(bytes);
+            return (BitConverter.ToUInt64(bytes, 0) >> 11) / (double)(1UL << 53);
         }
         #endregion
     }

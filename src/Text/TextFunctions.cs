@@ -662,7 +662,9 @@ namespace TorveTia.ValraDex.Text
             }
             if (istartIndex != -1)
             {
-                if (!returnIndexBeforeString)
+                // In the reversed text the end of the string comes first, so its length is added
+                // to reach the index before it in the original content.
+                if (returnIndexBeforeString)
                 {
                     istartIndex = istartIndex + strings[strings.Length - 1].Length;
                 }

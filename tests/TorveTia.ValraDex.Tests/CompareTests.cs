@@ -46,6 +46,7 @@ namespace TorveTia.ValraDex.Tests
             Assert.Equal(new List<string> { "b", "d" }, StringExtractors.GetQuotedString("a(b)c(d)", "("));
             Assert.Equal("a?c?", StringExtractors.ReplaceQuotedStrings("a(b)c(d)", "(", "?", true));
             Assert.Null(StringExtractors.ReplaceQuotedStrings(null, "(", "?", true));
+            Assert.Equal("a()b(?)", StringExtractors.ReplaceQuotedStrings("a()b(c)", "(", "?", false));
         }
     }
 }

@@ -133,10 +133,11 @@ namespace TorveTia.ValraDex.Tests
         }
 
         [Fact]
-        public void IsUrlAliveNeedsPortEightyAndAnOkAnswer()
+        public void IsUrlAliveNeedsTheUrlsPortAndAnOkAnswer()
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 80);
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
+            String url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
             Thread serve = new Thread(() =>
             {
                 try
@@ -159,15 +160,15 @@ namespace TorveTia.ValraDex.Tests
             serve.Start();
             try
             {
-                Assert.True(HTTPFunctions.IsUrlAlive("http://127.0.0.1/", 5));
-                Assert.False(HTTPFunctions.IsUrlAlive("http://127.0.0.1/missing", 5));
+                Assert.True(HTTPFunctions.IsUrlAlive(url, 5));
+                Assert.False(HTTPFunctions.IsUrlAlive(url + "missing", 5));
                 Assert.False(HTTPFunctions.IsUrlAlive("relative/url", 5));
             }
             finally
             {
                 listener.Stop();
             }
-            Assert.False(HTTPFunctions.IsUrlAlive("http://127.0.0.1/", 1));
+            Assert.False(HTTPFunctions.IsUrlAlive(url, 1));
         }
 
         [Fact]
@@ -181,6 +182,9 @@ namespace TorveTia.ValraDex.Tests
             SSLCertificatePolicy.AcceptAllCertificats();
             Assert.IsType<SSLCertificatePolicy>(ServicePointManager.CertificatePolicy);
             SSLCertificatePolicy.RemoveAllCertificates();
+            Assert.IsNotType<SSLCertificatePolicy>(ServicePointManager.CertificatePolicy);
+            LogFileHandler.setLogBaseFolder(Temp.NewFolder());
+            Assert.False(NetworkFunctions.ConnectionAvailable("https://127.0.0.1:" + FreePort() + "/"));
             Assert.IsNotType<SSLCertificatePolicy>(ServicePointManager.CertificatePolicy);
 #pragma warning restore 618
 

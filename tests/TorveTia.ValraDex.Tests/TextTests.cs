@@ -55,6 +55,8 @@ namespace TorveTia.ValraDex.Tests
             Assert.Equal(3, TextFunctions.GetLastIndexOfStringOrder("a=b;c", 0, StringComparison.Ordinal, true, "=", ";"));
             Assert.Equal(4, TextFunctions.GetLastIndexOfStringOrder("a=b;c", 0, StringComparison.Ordinal, false, "=", ";"));
             Assert.Equal(-1, TextFunctions.GetLastIndexOfStringOrder("a=b", 0, StringComparison.Ordinal, true, "=", ";"));
+            Assert.Equal(2, TextFunctions.GetFirstIndexOfStringOrder("ab==c", 0, StringComparison.Ordinal, true, "=="));
+            Assert.Equal(4, TextFunctions.GetFirstIndexOfStringOrder("ab==c", 0, StringComparison.Ordinal, false, "=="));
             Assert.True("Hello".Contains("ELL", StringComparison.OrdinalIgnoreCase));
             Assert.Equal(2, TextFunctions.CountCharOccurance("a,b,c", ','));
             Assert.Equal("a", TextFunctions.ReplaceAll("aaaa", "aa", "a"));
@@ -117,6 +119,9 @@ namespace TorveTia.ValraDex.Tests
             Assert.Same(lettersOnly, await Task.WhenAny(lettersOnly, Task.Delay(TimeSpan.FromSeconds(10))));
             Assert.Matches("^[A-F]{20}$", await lettersOnly);
             Assert.Equal("", new RandomStringGenerator(0).Generate());
+            String mixed = new RandomStringGenerator(200, 0, 1).Generate();
+            Assert.Matches("[A-Z]", mixed);
+            Assert.Matches("[b-z]", mixed);
         }
 
         [Fact]

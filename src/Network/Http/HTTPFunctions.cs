@@ -95,11 +95,11 @@ namespace TorveTia.ValraDex.Network.Http
             try
             {
                 LogFileHandler.writeToLogFileDev(String.Format("HTTPFunctions.IsUrlAlive({0}, {1}): ", aUrl, aTimeoutSeconds), 0);
-                // The TCP probe runs first, so a host that refuses port 80 counts as dead without
-                // any HEAD request. The two waits add up, so a 5-second limit can take about 10
-                // seconds. A relative or malformed url makes the Uri constructor throw, which
-                // gives false.
-                if (IsDomainAlive(new System.Uri(aUrl).Host, aTimeoutSeconds))
+                // The TCP probe of the url's port runs first, so a host that refuses it counts as
+                // dead without any HEAD request. The two waits add up, so a 5-second limit can
+                // take about 10 seconds. A relative or malformed url makes the Uri constructor
+                // throw, which gives false.
+                if (IsDomainAlive(new System.Uri(aUrl).Host, new System.Uri(aUrl).Port, aTimeoutSeconds))
                 {
   
                     // Downloads only the HTTP-header informations.
@@ -131,15 +131,16 @@ namespace TorveTia.ValraDex.Network.Http
         }
 
         /// <summary>
-        /// Check whether Domain is alive by opening a TCP connection to its port 80.
+        /// Check whether Domain is alive by opening a TCP connection to the given port.
         /// This method is primarily for IsURLAlive to determine whether an URL offers http connections and shall not be but can be used for other purposes too.
         /// If the connection is established within aTimeoutSeconds seconds return TRUE.
         /// Return FALSE otherwise.
         /// </summary>
         /// <param name="aDomain">String of the Domain to check</param>
+        /// <param name="aPort">The port to connect to, e.g. 80 for http and 443 for https.</param>
         /// <param name="aTimeoutSeconds">Time until the Domain will be accepted.</param>
         /// <returns>Bool of reachability.</returns>
-        private static bool IsDomainAlive(string aDomain, int aTimeoutSeconds)
+        private static bool IsDomainAlive(string aDomain, int aPort, int aTimeoutSeconds)
         {
             bool isAlive = false;
             try
@@ -149,8 +150,8 @@ namespace TorveTia.ValraDex.Network.Http
                 // or not it succeeded.
                 using (TcpClient client = new TcpClient())
                 {        
-                    // Start connecting to port 80
-                    IAsyncResult result = client.BeginConnect(aDomain, 80, null, null);
+                    // Start connecting to the port
+                    IAsyncResult result = client.BeginConnect(aDomain, aPort, null, null);
         
                     // Waiting for that connection ...
                     isAlive = result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(aTimeoutSeconds));
@@ -163,7 +164,8 @@ namespace TorveTia.ValraDex.Network.Http
             }
             catch
             {
-                // Do nothing. isAlive is false.
+                // A refused connection completes the wait and then fails in EndConnect.
+                isAlive = false;
             }
             LogFileHandler.writeToLogFileDev(String.Format("HTTPFunctions.IsDomainAlive({0}, {1}): " + isAlive, aDomain, aTimeoutSeconds), 0);
             return isAlive;

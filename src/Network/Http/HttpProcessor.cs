@@ -31,7 +31,7 @@ namespace TorveTia.ValraDex.Network.Http
         public string UrlRequest;
 
         public string HttpProtocolVersionString;
-        public Hashtable HttpHeaders = new Hashtable();
+        public Hashtable HttpHeaders = new Hashtable(StringComparer.OrdinalIgnoreCase);
 
         private static int MAX_POST_SIZE = 10 * 1024 * 1024; // 10MB
 
@@ -100,10 +100,16 @@ namespace TorveTia.ValraDex.Network.Http
                 writeFailure();
             }
             // The flush must come before Close, otherwise buffered response bytes never reach the
-            // client.
-            OutputStream.Flush();
-            _inputStream = null; OutputStream = null;
-            Socket.Close();
+            // client. The socket is closed even when the client is gone and the flush fails.
+            try
+            {
+                OutputStream.Flush();
+            }
+            finally
+            {
+                _inputStream = null; OutputStream = null;
+                Socket.Close();
+            }
 
         }
 
@@ -159,9 +165,9 @@ namespace TorveTia.ValraDex.Network.Http
                     throw new Exception("invalid http header line: " + line);
                 }
 
-                // Keys keep the case they were sent in, and Hashtable lookups are case-sensitive,
-                // so "Host" and "Content-Length" must be sent in exactly that spelling. A repeated
-                // header keeps its last value. Only spaces after the first colon are stripped:
+                // Keys keep the case they were sent in, and lookups ignore case as HTTP does, so
+                // "content-length" is found as "Content-Length". A repeated header keeps its last
+                // value. Only spaces after the first colon are stripped:
                 // "Host:  a:80" gives key "Host" and value "a:80".
                 String key = line.Substring(0, separator);
                 int pos = separator + 1;

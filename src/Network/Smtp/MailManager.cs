@@ -79,13 +79,16 @@ namespace TorveTia.ValraDex.Network.Smtp
             message.Subject = Subject;
             message.Body = Message;
             message.Priority = mailPriority;
-            mailBuffer.Add(message);
+            // Run() takes and removes messages on its own thread, so the buffer is locked.
+            lock (mailBuffer)
+                mailBuffer.Add(message);
         }
 
         /// <summary>
         /// Every 5 seconds this tries every queued message, newest first. Walking backwards keeps
-        /// the indexes of messages not yet visited valid after a removal. A message that fails to
-        /// send stays queued and is retried on every pass.
+        /// the indexes of messages not yet visited valid after a removal, and messages queued
+        /// meanwhile are added behind them. A message that fails to send stays queued and is
+        /// retried on every pass.
         /// </summary>
         public void Run()
         {
@@ -101,10 +104,13 @@ namespace TorveTia.ValraDex.Network.Smtp
                         {
                             try
                             {
-                                MailMessage mailMessage = mailBuffer[idx];
+                                MailMessage mailMessage;
+                                lock (mailBuffer)
+                                    mailMessage = mailBuffer[idx];
                                 smtpClient.Send(mailMessage);
                                 mailMessage.Dispose();
-                                mailBuffer.Remove(mailMessage);
+                                lock (mailBuffer)
+                                    mailBuffer.Remove(mailMessage);
                             }
                             catch (Exception e)
                             {
@@ -174,15 +180,16 @@ namespace TorveTia.ValraDex.Network.Smtp
                         }
                     }
 
-                    smtpClient = new SmtpClient(smtpHost, smtpPort);
-
-                    // Credentials are only set when isEmptyString reports a username. Otherwise
-                    // the client sends without authentication.
-                    if (!TextFunctions.isEmptyString(smtpUsername) && !TextFunctions.isEmptyString(smtpUsername))
+                    using (smtpClient = new SmtpClient(smtpHost, smtpPort))
                     {
-                        smtpClient.Credentials = new NetworkCredential(smtpUsername, smtpPassword);
+                        // Credentials are only set when isEmptyString reports a username.
+                        // Otherwise the client sends without authentication.
+                        if (!TextFunctions.isEmptyString(smtpUsername) && !TextFunctions.isEmptyString(smtpUsername))
+                        {
+                            smtpClient.Credentials = new NetworkCredential(smtpUsername, smtpPassword);
+                        }
+                        smtpClient.Send(mailMessage);
                     }
-                    smtpClient.Send(mailMessage);
                 }
             }
             catch (Exception)
