@@ -164,9 +164,8 @@ namespace TorveTia.ValraDex.Configuration
 
             try
             {
-                // A path starting with "//" searches the whole document, not only below
-                // appSettings. The first add element with this key in document order wins.
-                XmlElement elem = (XmlElement)node.SelectSingleNode(string.Format("//add[@key='{0}']", key));
+                // Only the add elements of appSettings are searched; the first with this key wins.
+                XmlElement elem = (XmlElement)node.SelectSingleNode(string.Format("add[@key='{0}']", key));
                 if (elem != null)
                 {
                     // A matching element without a value attribute yields an empty string, not the
@@ -208,9 +207,9 @@ namespace TorveTia.ValraDex.Configuration
 
             try
             {
-                // "//" + key finds the first element with that name anywhere in the document, not
-                // only below path. A missing attribute yields an empty string.
-                XmlElement elem = (XmlElement)node.SelectSingleNode("//" + key);
+                // ".//" + key finds the first element with that name below path. A missing
+                // attribute yields an empty string.
+                XmlElement elem = (XmlElement)node.SelectSingleNode(".//" + key);
                 if (elem != null)
                 {
                     sReturn = elem.GetAttribute(attribute);
@@ -237,7 +236,7 @@ namespace TorveTia.ValraDex.Configuration
 
             try
             {
-                XmlElement elem = (XmlElement)node.SelectSingleNode("//" + key);
+                XmlElement elem = (XmlElement)node.SelectSingleNode(".//" + key);
 
                 if (elem != null)
                 {
@@ -274,9 +273,9 @@ namespace TorveTia.ValraDex.Configuration
 
             try
             {
-                // Updates the first matching add element anywhere in the document. Otherwise a new
-                // one is appended under appSettings.
-                XmlElement elem = (XmlElement)node.SelectSingleNode(string.Format("//add[@key='{0}']", key));
+                // Updates the first matching add element of appSettings. Otherwise a new one is
+                // appended under appSettings.
+                XmlElement elem = (XmlElement)node.SelectSingleNode(string.Format("add[@key='{0}']", key));
 
                 if (elem != null)
                 {
@@ -333,7 +332,7 @@ namespace TorveTia.ValraDex.Configuration
                         throw new InvalidOperationException("appSettings section not found in config file.");
                     }
 
-                    node.RemoveChild(node.SelectSingleNode(string.Format("//add[@key='{0}']", key)));
+                    node.RemoveChild(node.SelectSingleNode(string.Format("add[@key='{0}']", key)));
                     doc.Save(this._configFile);
                 }
                 catch (NullReferenceException e)

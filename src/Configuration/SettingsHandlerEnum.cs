@@ -103,9 +103,9 @@ namespace TorveTia.ValraDex.Configuration
                 String key = ((SettingKeysAttr) owaKey.GetAttr()).Key;
                 this.RemoveSetting(key);
             }
-            catch
+            catch (Exception e) when (e.InnerException is NullReferenceException)
             {
-                // do not stop, if the key does not exist
+                // do not stop, if the key does not exist; other errors reach the caller
             }
 
         }

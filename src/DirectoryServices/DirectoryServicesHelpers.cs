@@ -22,6 +22,8 @@ namespace TorveTia.ValraDex.DirectoryServices
                 ResultPropertyCollection res = item.Properties;
                 rList.Add(res);
             }
+            results.Dispose();
+            dirSearcher.Dispose();
 
 
             return rList;

@@ -54,6 +54,13 @@ namespace TorveTia.ValraDex.Tests
             settings.RemoveSetting("list");
             Assert.False(settings.KeyExists("list"));
             Assert.Throws<Exception>(() => settings.RemoveSetting("list"));
+
+            String file = Path.Combine(Temp.NewFolder(), "paths.config");
+            File.WriteAllText(file, "<configuration><appSettings /><old><mail host=\"a\" /></old><new /></configuration>");
+            SettingsHandler paths = new SettingsHandler(file);
+            paths.WriteAttribute("//new", "mail", "host", "b");
+            Assert.Equal("b", paths.ReadAttribute("//new", "mail", "host"));
+            Assert.Equal("a", paths.ReadAttribute("//old", "mail", "host"));
         }
 
         [Fact]

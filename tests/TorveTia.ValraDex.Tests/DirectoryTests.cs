@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Microsoft.Win32;
 using TorveTia.ValraDex.DirectoryServices;
@@ -124,10 +125,14 @@ namespace TorveTia.ValraDex.Tests
             Assert.Equal("delete: auxiliaryClass", LDIFHelpers.buildSchemaClassModifyAuxiliaryClass(Domain, AuxiliaryClass(), LDIFHelpers.MODIFICATION_TYPE.DELETE)[2]);
             Assert.Contains("delete: mayContain", LDIFHelpers.buildSchemaClassMayContainRemove(Domain, "Aux-Class", "colour-CN"));
             Assert.Contains("isDefunct: TRUE", LDIFHelpers.buildAttributeDeactivate(Domain, "colour-CN"));
+
+            List<AttributeSchema> unnamed = new List<AttributeSchema> { new AttributeSchema("size", "size-CN", "", "About size", "1.2.3.4") { Create = true } };
+            Assert.Contains("mayContain: size-CN", LDIFHelpers.buildSchemaClassAdd(Domain, AuxiliaryClass(), unnamed));
+            Assert.Contains("mayContain: size-CN", LDIFHelpers.buildSchemaClassMayContainAppend(Domain, AuxiliaryClass(), unnamed));
         }
 
         [Fact]
-        public void LdifFilesAreWrittenAndImportedWithTheGivenProgram()
+        public async Task LdifFilesAreWrittenAndImportedWithTheGivenProgram()
         {
             String folder = Temp.NewFolder();
             String ldif = Path.Combine(folder, "extension.ldf");
@@ -152,6 +157,11 @@ namespace TorveTia.ValraDex.Tests
             LDIFHelpers.ExecuteLDIF(ldifde, ldif, Path.Combine(folder, "logs"));
             Assert.Equal("-j " + Path.Combine(folder, "logs") + " -i -f " + ldif, File.ReadAllText(arguments).Trim());
             Assert.ThrowsAny<Exception>(() => LDIFHelpers.ExecuteLDIF(Path.Combine(folder, "none"), ldif, folder));
+
+            // More output than a pipe holds must not stall the import.
+            File.WriteAllText(ldifde, "#!/bin/sh\nhead -c 200000 /dev/zero | tr '\\0' x\n");
+            Task import = Task.Run(() => LDIFHelpers.ExecuteLDIF(ldifde, ldif, folder));
+            Assert.Same(import, await Task.WhenAny(import, Task.Delay(TimeSpan.FromSeconds(20))));
 
             Assert.Null(LDIFHelpers.GetSchemaClassAttributes("User", Domain));
         }

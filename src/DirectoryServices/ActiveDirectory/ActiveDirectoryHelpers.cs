@@ -11,8 +11,8 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory
         {
             // Each call queries the forest the current process belongs to. This throws when the
             // machine is not in a domain.
-            Forest forest = Forest.GetCurrentForest();
-            return forest.Name;
+            using (Forest forest = Forest.GetCurrentForest())
+                return forest.Name;
         }
 
         public static DomainController GetCurrentSchemaRoleOwner()
@@ -33,6 +33,7 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory
             // credentials are needed.
             DirectoryEntry RootDse = new DirectoryEntry("LDAP://RootDSE");
             String defaultNamingContext = RootDse.Properties["DefaultNamingContext"].Value.ToString();
+            RootDse.Dispose();
             return defaultNamingContext;
         }
 
@@ -40,6 +41,7 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory
         {
             DirectoryEntry RootDse = new DirectoryEntry("LDAP://RootDSE");
             String configurationNamingContext = RootDse.Properties["ConfigurationNamingContext"].Value.ToString();
+            RootDse.Dispose();
             return configurationNamingContext;
         }
 
@@ -64,6 +66,7 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory
                     }
                 }
             }
+            RootDse.Dispose();
             return guid;
         }
 

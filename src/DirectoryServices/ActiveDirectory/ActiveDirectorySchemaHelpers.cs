@@ -80,9 +80,12 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory
             {
                 try
                 {
-                    // The schema is fetched again for every attribute and is never disposed.
-                    ActiveDirectorySchemaProperty prop = ActiveDirectorySchema.GetSchema(context).FindProperty(attribute);
-                    result.Add(attribute, prop);
+                    // The schema is fetched again for every attribute and disposed after the lookup.
+                    using (ActiveDirectorySchema schema = ActiveDirectorySchema.GetSchema(context))
+                    {
+                        ActiveDirectorySchemaProperty prop = schema.FindProperty(attribute);
+                        result.Add(attribute, prop);
+                    }
                 }
                 catch (Exception) { }
             }

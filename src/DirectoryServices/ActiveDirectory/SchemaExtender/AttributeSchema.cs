@@ -86,15 +86,15 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory.SchemaExtender
         }
 
         /// <summary>
-        /// LdapDisplayName is taken from CommonName, not from Name. _schemaClassType keeps its
-        /// default enum value.
+        /// LdapDisplayName is the property's Name, its LDAP display name. _schemaClassType keeps
+        /// its default enum value.
         /// </summary>
         public AttributeSchema(ActiveDirectorySchemaProperty SchemaProperty)
         {
             _index = 0;
             _name = SchemaProperty.Name;
             _commonName = SchemaProperty.CommonName;
-            _ldapDisplayName = SchemaProperty.CommonName;
+            _ldapDisplayName = SchemaProperty.Name;
             _adminDisplayName = SchemaProperty.CommonName;
             _adminDescription = SchemaProperty.Description;
             _attributeID = SchemaProperty.Oid;

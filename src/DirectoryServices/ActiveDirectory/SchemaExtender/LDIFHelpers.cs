@@ -171,6 +171,8 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory.SchemaExtender
                 process1.StartInfo.CreateNoWindow = true;
                 process1.StartInfo.RedirectStandardOutput = true;
                 process1.Start();
+                // The output is read to its end, so a full pipe cannot stop the tool.
+                process1.StandardOutput.ReadToEnd();
                 process1.WaitForExit();
                 process1.Close();
             }
@@ -406,8 +408,9 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory.SchemaExtender
             foreach (AttributeSchema attribute in attributeSchemas)
             {
                 // Every given attribute is listed here by LdapDisplayName whatever its Create
-                // flag, unlike buildSchemaClassMayContainAppend.
-                lines.Add("mayContain: " + attribute.LdapDisplayName);
+                // flag, unlike buildSchemaClassMayContainAppend. An empty one falls back to
+                // CommonName, as in buildAttributeAdd.
+                lines.Add("mayContain: " + (isEmptyString(attribute.LdapDisplayName, true) ? attribute.CommonName : attribute.LdapDisplayName));
             }
             lines.Add("name: " + schemaClass.Name);
             lines.Add("objectCategory: CN=Class-Schema,CN=Schema,CN=Configuration," + domainBaseDN);
@@ -463,7 +466,7 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory.SchemaExtender
             {
                 if (item.Create)
                 {
-                    lines.Add("mayContain: " + item.LdapDisplayName);
+                    lines.Add("mayContain: " + (isEmptyString(item.LdapDisplayName, true) ? item.CommonName : item.LdapDisplayName));
                     CountAttributes += 1;
                 }
             }
