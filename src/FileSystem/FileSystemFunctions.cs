@@ -735,7 +735,7 @@ namespace TorveTia.ValraDex.FileSystem
             FileVersionInfo f = FileVersionInfo.GetVersionInfo(filename);
             int major = f.FileMajorPart;
             int minor = f.FileMinorPart;
-            int patch = f.FilePrivatePart;
+            int patch = f.FileBuildPart;
 
             ret = major + "." + minor + "." + patch;
 
@@ -760,8 +760,8 @@ namespace TorveTia.ValraDex.FileSystem
         {
             bool ret = false;
 
-            //filename
-            ret = GetFileNameOnly(path1).Equals(GetFileNameOnly(path2), StringComparison.InvariantCultureIgnoreCase);
+            //full path: the folders count as well as the file name
+            ret = Path.GetFullPath(path1).Equals(Path.GetFullPath(path2), StringComparison.InvariantCultureIgnoreCase);
 
             return ret;
         }

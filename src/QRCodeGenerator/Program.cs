@@ -48,6 +48,8 @@ namespace QRCodeGenerator
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                // A failure outside GenerateQRCodeByParms must not end with exit code 0.
+                Environment.ExitCode = 2;
             }
         }
 

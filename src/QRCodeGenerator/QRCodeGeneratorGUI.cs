@@ -292,6 +292,7 @@ namespace QRCodeGenerator
       {
         filename = null;
       }
+      sfd.Dispose();
       return result;
     }
 
@@ -370,6 +371,7 @@ namespace QRCodeGenerator
     {
       QRCodeGeneratorSettings qrCodeGeneratorSettings = new QRCodeGeneratorSettings();
       qrCodeGeneratorSettings.ShowDialog(this);
+      qrCodeGeneratorSettings.Dispose();
     }
 
     private void tsmiExit_Click(object sender, EventArgs e)
@@ -402,6 +404,7 @@ namespace QRCodeGenerator
     {
       QRCodeGeneratorAbout qrCodeGeneratorAbout = new QRCodeGeneratorAbout();
       qrCodeGeneratorAbout.ShowDialog(this);
+      qrCodeGeneratorAbout.Dispose();
     }
 
     /// <summary>

@@ -33,13 +33,16 @@ namespace TorveTia.ValraDex.Threading
 		public void Put(Object o)
 		{
 			BufferedObject b = new BufferedObject(o);
-			this.buffer.Add(b);
+			// Pop takes from the buffer on the worker thread, so every change is locked.
+			lock (this.buffer)
+				this.buffer.Add(b);
 			LogFileHandler.writeToLogFileDev("new object received ... new size: " + this.buffer.Count, 3);
 			this.autoEvent.Set();
 		}
 		private void Put(BufferedObject bo)
 		{
-			this.buffer.Add(bo);
+			lock (this.buffer)
+				this.buffer.Add(bo);
 			LogFileHandler.writeToLogFileDev("new object received ... new size: " + this.buffer.Count, 3);
 			this.autoEvent.Set();
 		}
@@ -53,8 +56,12 @@ namespace TorveTia.ValraDex.Threading
 			{
 				this.autoEvent.WaitOne();
 			}
-			BufferedObject b = this.buffer[0];
-			this.buffer.Remove(b);
+			BufferedObject b;
+			lock (this.buffer)
+			{
+				b = this.buffer[0];
+				this.buffer.Remove(b);
+			}
 			LogFileHandler.writeToLogFileDev("object removed ... new size: " + this.buffer.Count, 3);
 			this.autoEvent.Reset();
 			return b;

@@ -88,6 +88,8 @@ namespace QRCodeGenerator.Tests
 
             Assert.NotEqual(0, RunProgram("/output:\"" + png + "\"", out output));
             Assert.Contains("otpsecret", output);
+            Assert.Equal(2, RunProgram("/otpsecret:0123456789ABCDEF /output:\"" + png + "\" /profilename:\"A\u0001B\"", out output));
+            Assert.Contains("0x01", output);
         }
 
         private static int RunProgram(String arguments, out String output)

@@ -46,9 +46,9 @@ namespace TorveTia.ValraDex.Tests
         [Fact]
         public void CfgFileExportsSectionsAndEntriesAsXml()
         {
-            XmlDocument xml = new CfgFile(Temp.NewFile("settings.cfg", "top=1\n[Main]\nport=80\n")).exportToXml();
+            XmlDocument xml = new CfgFile(Temp.NewFile("settings.cfg", "top=1\n[Main]\nport=80\nrule=a<b&c\n")).exportToXml();
 
-            Assert.Equal("<settings><top>1</top><Main><port>80</port></Main></settings>", xml.OuterXml);
+            Assert.Equal("<settings><top>1</top><Main><port>80</port><rule>a&lt;b&amp;c</rule></Main></settings>", xml.OuterXml);
         }
 
         [Fact]
@@ -95,7 +95,8 @@ namespace TorveTia.ValraDex.Tests
             TxtFile.WriteLines(b, new List<String> { "c" }, true);
 
             String all = Path.Combine(folder, "all.txt");
-            TxtFile.ConcatTextFiles(new List<String> { a, b }, all);
+            using (new FileStream(a, FileMode.Open, FileAccess.Read, FileShare.Read))
+                TxtFile.ConcatTextFiles(new List<String> { a, b }, all);
             Assert.Equal(6, File.ReadAllLines(all).Length);
 
             String stripped = Path.Combine(folder, "stripped.txt");
@@ -137,8 +138,11 @@ namespace TorveTia.ValraDex.Tests
             List<String> thirds = CommonFile.SplitFileByNumber(source, partsFolder, 3);
             Assert.Equal(new long[] { 834, 834, 832 }, thirds.Select(p => new FileInfo(p).Length));
             Assert.All(thirds, p => Assert.Equal(partsFolder, Path.GetDirectoryName(p)));
+            File.WriteAllBytes(merged, new byte[3000]);
             CommonFile.MergeFile(thirds, merged, false);
             Assert.Equal(data, CommonFile.ToByteArray(merged));
+            Assert.Throws<FileNotFoundException>(() => CommonFile.MergeFile(new List<String> { thirds[0], thirds[0] + ".none" }, merged, false));
+            Assert.False(File.Exists(thirds[0] + ".none"));
             Assert.Throws<ArgumentException>(() => CommonFile.SplitFileByNumber(source + ".none", folder, 3));
         }
     }

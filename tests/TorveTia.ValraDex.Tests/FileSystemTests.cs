@@ -119,7 +119,8 @@ namespace TorveTia.ValraDex.Tests
             String temp = FileSystemFunctions.GetTempFileNameWithExtension(".png");
             Assert.Equal(Path.GetTempPath().TrimEnd('/'), Path.GetDirectoryName(temp));
             Assert.EndsWith(".png", temp);
-            Assert.True(FileSystemFunctions.IsSamePath("/a/X.TXT", "/b/x.txt", 0));
+            Assert.True(FileSystemFunctions.IsSamePath("/a/X.TXT", "/a/./x.txt", 0));
+            Assert.False(FileSystemFunctions.IsSamePath("/a/x.txt", "/b/x.txt", 0));
 
             String png = Path.Combine(Temp.NewFolder(), "image.dat");
             File.WriteAllBytes(png, new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0 });

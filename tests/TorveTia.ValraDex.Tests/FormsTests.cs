@@ -86,7 +86,7 @@ namespace TorveTia.ValraDex.Tests
             TextBox empty = new TextBox();
             RadioButton radio = new RadioButton();
             ListBox list = new ListBox();
-            list.Items.AddRange(new object[] { "a", "b", "c" });
+            list.Items.AddRange(new object[] { "a", "b", "c", "a" });
             using (Show(filled, empty, radio, list))
             {
                 Assert.True(ControlHelpers.AllTextBoxesSet(filled));
@@ -110,11 +110,14 @@ namespace TorveTia.ValraDex.Tests
 
                 list.SelectedIndex = 0;
                 ControlHelpers.MoveListItem(list, 5);
-                Assert.Equal(new[] { "b", "a", "c" }, list.Items.Cast<String>());
+                Assert.Equal(new[] { "b", "a", "c", "a" }, list.Items.Cast<String>());
                 Assert.Equal(1, list.SelectedIndex);
                 list.SelectedIndex = 0;
                 ControlHelpers.MoveListItem(list, -1);
-                Assert.Equal(new[] { "b", "a", "c" }, list.Items.Cast<String>());
+                Assert.Equal(new[] { "b", "a", "c", "a" }, list.Items.Cast<String>());
+                list.SelectedIndex = 3;
+                ControlHelpers.MoveListItem(list, -1);
+                Assert.Equal(new[] { "b", "a", "a", "c" }, list.Items.Cast<String>());
             }
         }
 
@@ -225,9 +228,9 @@ namespace TorveTia.ValraDex.Tests
             Assert.Equal("App :: Save", MessageBoxX.GetDialogCaption("App", "Save"));
             Assert.Equal("App", MessageBoxX.GetDialogCaption("App", null));
             LogFileHandler.setLogBaseFolder(Temp.NewFolder());
-            List<String> shown = AnswerOK(() => MessageBoxX.ShowApplicationException("Sender", "Save", "Could not save", new IOException("disk full")));
-            Assert.Equal(new[] { "Sender :: Save: Could not save\r\n\r\ndisk full" }, shown);
-            Assert.Contains("Sender(Save): Could not save", File.ReadAllText(LogFileHandler.getLogFileError()));
+            List<String> shown = AnswerOK(() => MessageBoxX.ShowApplicationException("Sender", "Save", "Could not save {name}", new IOException("disk full")));
+            Assert.Equal(new[] { "Sender :: Save: Could not save {name}\r\n\r\ndisk full" }, shown);
+            Assert.Contains("Sender(Save): Could not save {name}", File.ReadAllText(LogFileHandler.getLogFileError()));
         }
 
         [Fact]

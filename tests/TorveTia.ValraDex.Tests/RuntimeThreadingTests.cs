@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using TorveTia.ValraDex.Runtime;
 using TorveTia.ValraDex.Threading;
 using Xunit;
@@ -47,6 +49,19 @@ namespace TorveTia.ValraDex.Tests
 
             Assert.Equal(new Object[] { "a", "b", "c" }, worker.Done);
             Assert.Equal(0, worker.BufferedObjects());
+        }
+
+        [Fact]
+        public void BufferedWorkerKeepsEveryObjectPutFromSeveralThreads()
+        {
+            Collector worker = new Collector();
+            worker.Start();
+            Parallel.For(0, 4, t => { for (int i = 0; i < 5000; i++) worker.Put(t * 5000 + i); });
+            for (int i = 0; i < 250 && worker.Done.Count < 20000; i++)
+                Thread.Sleep(20);
+            worker.Dispose();
+
+            Assert.Equal(Enumerable.Range(0, 20000), worker.Done.Cast<int>().OrderBy(i => i));
         }
 
         [Fact]

@@ -390,9 +390,8 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 				} 
 				else if (mEntry.Success && !Regex.IsMatch(lines[i], "^[ \\t]*[" + CommentCharacters + "]")) {
 					XmlElement entryElement = xmlDocument.CreateElement(mEntry.Groups["entry"].Value.Trim());
-					// The value is parsed as markup: "a<b" throws, and "<x/>" becomes a child
-					// element.
-					entryElement.InnerXml = mEntry.Groups["value"].Value.Trim();
+					// The value is written as text: "a<b" is kept as it is, escaped in the XML.
+					entryElement.InnerText = mEntry.Groups["value"].Value.Trim();
 					if (captionElement == null) {
 						rootElement.AppendChild(entryElement);
 					} else {

@@ -138,6 +138,9 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 						lRetVal.Add(NewFilename);
 					}
 					writer.Close();
+					// A part that got no bytes is not kept.
+					if (read <= 0)
+						File.Delete(NewFilename);
 				}
 				fs.Close();
 			} catch (Exception ex) {
@@ -154,9 +157,8 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 		public static bool MergeFile(List<string> PartFileNames, string MergeIntoFile, bool DeletePartFileNames) {
 			bool retVal = false;
 			try {
-				// OpenOrCreate does not truncate, so writing starts at offset 0 over any existing
-				// content.
-				FileStream fsNew = new FileStream(MergeIntoFile, FileMode.OpenOrCreate, FileAccess.Write);
+				// Create truncates an existing file, so nothing of its old content stays behind.
+				FileStream fsNew = new FileStream(MergeIntoFile, FileMode.Create, FileAccess.Write);
 
 				string NewFile = null;
 				// Parts are appended in list order. When requested, each part is deleted right
@@ -167,7 +169,8 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 					
 					NewFile = PartFile;
 					
-					FileStream reader = new FileStream(NewFile, FileMode.OpenOrCreate, FileAccess.Read);
+					// A missing part throws FileNotFoundException instead of merging nothing for it.
+					FileStream reader = new FileStream(NewFile, FileMode.Open, FileAccess.Read);
 					while ((read = reader.Read(buffer, 0, 1024)) > 0) {
 						fsNew.Write(buffer, 0, read);
 					}

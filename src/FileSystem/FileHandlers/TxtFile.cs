@@ -28,7 +28,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
     		// final line break runs into the next file's first line.
     		using (var output = new FileStream(concatedFileName, FileMode.Create)) {
     			foreach (var file in filenames) {
-    				fs = new FileStream(file, FileMode.Open);
+    				fs = new FileStream(file, FileMode.Open, FileAccess.Read);
     				CopyStream(fs, output);
     				fs.Close();
     			}

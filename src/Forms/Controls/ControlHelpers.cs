@@ -159,8 +159,8 @@ namespace TorveTia.ValraDex.Forms.Controls
 
             object selected = listbox.SelectedItem;
 
-            // Removing removable element
-            listbox.Items.Remove(selected);
+            // Removing removable element by its index, as an equal item may stand before it
+            listbox.Items.RemoveAt(newIndex - direction);
             // Insert it in new position
             listbox.Items.Insert(newIndex, selected);
             // Restore selection

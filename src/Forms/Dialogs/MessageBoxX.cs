@@ -66,9 +66,8 @@ namespace TorveTia.ValraDex.Forms.Dialogs
 
         public static void ShowApplicationException(string sender, string method, string message, Exception ex)
         {
-            // message becomes part of the format string, so braces in it would break
-            // string.Format.
-            message = string.Format(message + "\r\n\r\n{0}", ex.Message);
+            // message is not used as a format string, so braces in it are shown as they are.
+            message = message + "\r\n\r\n" + ex.Message;
             string sCaption = GetDialogCaption(sender, method);
             MessageBox.Show(message, sCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             LogFileHandler.writeToLogFileErrorFullException(sender + "(" + method + "): " + message, ex);
