@@ -101,8 +101,8 @@ namespace TorveTia.ValraDex.Development
             String line = null;
             try
             {
-                // The reader is not disposed, so the file handle stays open until finalization.
-                TextReader reader = new StreamReader(fileName);
+                // The reader is disposed when the read ends or fails.
+                using (TextReader reader = new StreamReader(fileName))
                 while ((line = reader.ReadLine()) != null)
                 {
                     RetroguardLine rg = new RetroguardLine(line);

@@ -42,9 +42,9 @@ namespace TorveTia.ValraDex.Mathematics
 
             while (res.Length < Length)
             {
-                // A new Random on each pass may reuse the same seed when passes follow quickly.
+                // The shared generator is used, as new ones made in quick passes may share a seed.
                 // Substring(2) drops the leading "0." of the double's text.
-                dbl = new Random().NextDouble();
+                dbl = r.NextDouble();
                 res += dbl.ToString().Substring(2);
             }
             return Convert.ToInt64(res.Substring(0, Length));

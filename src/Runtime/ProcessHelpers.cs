@@ -54,6 +54,10 @@ namespace TorveTia.ValraDex.Runtime
                 {
                     LogFileHandler.writeToLogFileError(process.ProcessName);
                 }
+                finally
+                {
+                    process.Dispose();
+                }
             }
             return ret;
         }
@@ -77,6 +81,10 @@ namespace TorveTia.ValraDex.Runtime
                 catch (Exception)
                 {
                     
+                }
+                finally
+                {
+                    process.Dispose();
                 }
             }
             return ret;

@@ -187,7 +187,10 @@ namespace TorveTia.ValraDex.Tests
                     Registry.LocalMachine.DeleteSubKeyTree(exchange);
             }
             if (!existed)
+            {
                 Assert.Null(ExchangeServerHelpers.GetOWAWebConfigFolder());
+                Assert.Null(ExchangeServerHelpers.GetOWAWebConfigPath());
+            }
             Assert.Null(RegistryFunctions.GetKey(@"HKEY_NOWHERE\SOFTWARE"));
         }
     }

@@ -53,13 +53,13 @@ namespace TorveTia.ValraDex.Device.Printers
 
             foreach (SearchResult results in dsFetch.FindAll())
             {
-                // Each attribute is read at index 0, so a result missing name, printShareName,
-                // serverName, uNCName or url throws.
+                // Each attribute is read at index 0. name, serverName and uNCName are always
+                // published; the optional printShareName and url are null when missing.
                 PrinterQueue pQueue = new PrinterQueue(results.Properties["name"][0].ToString());
-                pQueue.PrintShareName = results.Properties["printShareName"][0].ToString();
+                pQueue.PrintShareName = results.Properties["printShareName"].Cast<Object>().FirstOrDefault()?.ToString();
                 pQueue.ServerName = results.Properties["serverName"][0].ToString();
                 pQueue.UncName = results.Properties["uNCName"][0].ToString();
-                pQueue.Url = results.Properties["url"][0].ToString();
+                pQueue.Url = results.Properties["url"].Cast<Object>().FirstOrDefault()?.ToString();
                 printerqueues.Add(pQueue);
             }
             return printerqueues;

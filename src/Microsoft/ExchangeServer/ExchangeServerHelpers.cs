@@ -7,9 +7,13 @@ namespace TorveTia.ValraDex.Microsoft.ExchangeServer
 {
     public class ExchangeServerHelpers
     {
+        /// <summary>
+        /// Null, like the folder, when the key or value cannot be read.
+        /// </summary>
         public static String GetOWAWebConfigPath()
         {
-            return Path.Combine(GetOWAWebConfigFolder(), "web.config");
+            String folder = GetOWAWebConfigFolder();
+            return folder == null ? null : Path.Combine(folder, "web.config");
         }
 
         /// <summary>
@@ -26,8 +30,9 @@ namespace TorveTia.ValraDex.Microsoft.ExchangeServer
                 {
                     resString = ConversionFunctions.toString(RegKeyExchangeServerSetup.GetValue("MsiInstallPath"), null);
                     // Appends the OWA front-end folder to the install path taken from the
-                    // registry.
-                    resString = Path.Combine(resString, @"FrontEnd\HttpProxy\owa");
+                    // registry, when the key holds one.
+                    if (resString != null)
+                        resString = Path.Combine(resString, @"FrontEnd\HttpProxy\owa");
                 }
                 // Runs even when the key is null; the resulting exception is caught, and null is
                 // returned.
