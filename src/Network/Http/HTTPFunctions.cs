@@ -99,7 +99,8 @@ namespace TorveTia.ValraDex.Network.Http
                 // dead without any HEAD request. The two waits add up, so a 5-second limit can
                 // take about 10 seconds. A relative or malformed url makes the Uri constructor
                 // throw, which gives false.
-                if (IsDomainAlive(new System.Uri(aUrl).Host, new System.Uri(aUrl).Port, aTimeoutSeconds))
+                System.Uri uri = new System.Uri(aUrl);
+                if (IsDomainAlive(uri.Host, uri.Port, aTimeoutSeconds))
                 {
   
                     // Downloads only the HTTP-header informations.
