@@ -372,7 +372,7 @@ namespace TorveTia.ValraDex.FileSystem
             if (writeTimeStamp == true)
                 text = DateTime.Now + ": " + text;
 
-            StreamWriter writer;
+            StreamWriter writer = null;
 
             try
             {
@@ -407,6 +407,8 @@ namespace TorveTia.ValraDex.FileSystem
             catch (Exception x)
             {
                 res = false;
+                // The handle is released also when writing fails; a second error on closing is ignored.
+                try { writer?.Dispose(); } catch { }
                 try
                 {
                     // Failures go to the Application event log. An error while logging is ignored

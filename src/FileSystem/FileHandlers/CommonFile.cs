@@ -115,7 +115,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 		public static List<string> SplitFileByNumber(string SourceFile, string DestinationFolder, int nNoofFiles, string Extension) {
 			List<string> lRetVal = new List<string>();
 			try {
-				FileStream fs = new FileStream(SourceFile, FileMode.Open, FileAccess.Read);
+				using FileStream fs = new FileStream(SourceFile, FileMode.Open, FileAccess.Read);
 				// Rounded up: 10 bytes in 3 parts gives 4, 4 and 2. Only parts that received bytes
 				// are added to the result.
 				int nFileSize = (int) Math.Ceiling((double) fs.Length / nNoofFiles);
@@ -127,7 +127,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 				for (int i = 0; i < nNoofFiles; i++) {
 					string NewFilename = Path.Combine(DestinationFolder, Path.GetFileName(SourceFile) + ".part." + i.ToString ().PadLeft(5, Convert.ToChar("0")) + Extension);
 					
-					FileStream writer = new FileStream(NewFilename, FileMode.Create, FileAccess.Write);
+					using FileStream writer = new FileStream(NewFilename, FileMode.Create, FileAccess.Write);
 					
 					int read = 0;
 					byte[] buffer = new byte[nFileSize];
@@ -158,7 +158,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 			bool retVal = false;
 			try {
 				// Create truncates an existing file, so nothing of its old content stays behind.
-				FileStream fsNew = new FileStream(MergeIntoFile, FileMode.Create, FileAccess.Write);
+				using FileStream fsNew = new FileStream(MergeIntoFile, FileMode.Create, FileAccess.Write);
 
 				string NewFile = null;
 				// Parts are appended in list order. When requested, each part is deleted right
@@ -170,7 +170,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 					NewFile = PartFile;
 					
 					// A missing part throws FileNotFoundException instead of merging nothing for it.
-					FileStream reader = new FileStream(NewFile, FileMode.Open, FileAccess.Read);
+					using FileStream reader = new FileStream(NewFile, FileMode.Open, FileAccess.Read);
 					while ((read = reader.Read(buffer, 0, 1024)) > 0) {
 						fsNew.Write(buffer, 0, read);
 					}

@@ -159,7 +159,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 		/// Save-Methode
 		/// </summary>
 		public void Save(Dictionary<string, List<string>> content) {
-			TextWriter tw = new StreamWriter(Filename, false, Encoding);
+			using TextWriter tw = new StreamWriter(Filename, false, Encoding);
 			tw.NewLine = NewLine;
 
 			// Only the row values are written, in dictionary enumeration order. The key itself is
@@ -174,7 +174,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 		/// SaveAs-Methode
 		/// </summary>
 		public void SaveAs(string Filename, string Seperator, Dictionary<string, List<string>> content, List<int> columnIndeces) {
-			TextWriter tw = new StreamWriter(Filename, false, Encoding);
+			using TextWriter tw = new StreamWriter(Filename, false, Encoding);
 			tw.NewLine = NewLine;
 
 			string line = null;

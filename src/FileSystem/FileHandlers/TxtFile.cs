@@ -28,8 +28,8 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
     		// final line break runs into the next file's first line.
     		using (var output = new FileStream(concatedFileName, FileMode.Create)) {
     			foreach (var file in filenames) {
-    				fs = new FileStream(file, FileMode.Open, FileAccess.Read);
-    				CopyStream(fs, output);
+    				using (fs = new FileStream(file, FileMode.Open, FileAccess.Read))
+    					CopyStream(fs, output);
     				fs.Close();
     			}
     			output.Close();
@@ -52,7 +52,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
     		if (!Append) {
     			FileSystemFunctions.DeleteFile(Filename);
     		}
-    		StreamWriter sw = new StreamWriter(Filename, Append);
+    		using StreamWriter sw = new StreamWriter(Filename, Append);
     		foreach(string s in Lines) {
     			sw.WriteLine(s);
     		}
@@ -64,8 +64,8 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
     	/// StripLinesWithPatterns
     	/// </summary>
     	public static void StripLinesWithPatterns(string filenameIn, string filenameOut, Encoding encoding, string[] patterns, int stripMode, int compareMode, bool stripEmptyLines, int trimMode, string[][] replacePattern) {
-    		StreamReader sr = new StreamReader(filenameIn, encoding);
-    		StreamWriter sw = new StreamWriter(filenameOut, false, encoding);
+    		using StreamReader sr = new StreamReader(filenameIn, encoding);
+    		using StreamWriter sw = new StreamWriter(filenameOut, false, encoding);
     		
     		bool lineOk = true;
     		string line = null;
@@ -137,8 +137,8 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
     	/// Cuts every line of the file off where one of the patterns begins (unless the pattern is at the start of the line).
     	/// </summary>
     	public static void CutLinesAfterPatterns(string filenameIn, string filenameOut, Encoding encoding, string[] patterns) {
-    		StreamReader sr = new StreamReader(filenameIn, encoding);
-    		StreamWriter sw = new StreamWriter(filenameOut, false, encoding);
+    		using StreamReader sr = new StreamReader(filenameIn, encoding);
+    		using StreamWriter sw = new StreamWriter(filenameOut, false, encoding);
     		
     		string line = null;
     		while ((line = sr.ReadLine()) != null) {
@@ -176,7 +176,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
     	public static void Replace(string filenameIn, string filenameOut, Encoding encoding, string[][] replacePattern) {
     		// The whole file is read as one string, so patterns can span line breaks.
     		string s = File.ReadAllText(filenameIn, encoding);
-    		StreamWriter sw = new StreamWriter(filenameOut, false, encoding);
+    		using StreamWriter sw = new StreamWriter(filenameOut, false, encoding);
     		
     		if (replacePattern != null) {
     			foreach(string[] r in replacePattern) {
