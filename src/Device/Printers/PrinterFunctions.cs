@@ -26,14 +26,14 @@ namespace TorveTia.ValraDex.Device.Printers
 
         public static List<PrinterQueue> GetPrintersFromActiveDirectory(string LdapUrl)
         {
-            DirectoryEntry de = new DirectoryEntry(LdapUrl);
+            using DirectoryEntry de = new DirectoryEntry(LdapUrl);
             List<PrinterQueue> printerqueues = searchPrintes(de);
             return printerqueues;
         }
 
         public static List<PrinterQueue> GetPrintersFromActiveDirectory(string LdapUrl, String Username, String Password)
         {
-            DirectoryEntry de = new DirectoryEntry(LdapUrl, Username, Password);
+            using DirectoryEntry de = new DirectoryEntry(LdapUrl, Username, Password);
             List<PrinterQueue> printerqueues = searchPrintes(de);
             return printerqueues;
         }
@@ -44,14 +44,15 @@ namespace TorveTia.ValraDex.Device.Printers
             string filterPrinters = "(objectCategory=printQueue)";
             // objectCategory=printQueue selects the printer objects that are published in the
             // directory.
-            DirectorySearcher dsFetch = new DirectorySearcher(filterPrinters);
+            using DirectorySearcher dsFetch = new DirectorySearcher(filterPrinters);
             dsFetch.SearchRoot = de;
             dsFetch.SearchScope = SearchScope.Subtree;
             // Setting a page size turns on paged searching, so more results come back than the
             // server's per-query limit allows.
             dsFetch.PageSize = 1000;
 
-            foreach (SearchResult results in dsFetch.FindAll())
+            using SearchResultCollection found = dsFetch.FindAll();
+            foreach (SearchResult results in found)
             {
                 // Each attribute is read at index 0. name, serverName and uNCName are always
                 // published; the optional printShareName and url are null when missing.
@@ -84,8 +85,8 @@ namespace TorveTia.ValraDex.Device.Printers
             // The leading '%' makes LIKE match any printer whose name ends with PrinterName, so a
             // server-qualified name also matches.
             string query = string.Format("SELECT * from Win32_Printer WHERE Name LIKE '%{0}'", EscapeWqlString(PrinterName));
-            var searcher = new ManagementObjectSearcher(query);
-            var printers = searcher.Get();
+            using var searcher = new ManagementObjectSearcher(query);
+            using var printers = searcher.Get();
             foreach (var printer in printers)
             {
                 foreach (PropertyData data in printer.Properties)
@@ -100,8 +101,8 @@ namespace TorveTia.ValraDex.Device.Printers
         {
             Dictionary<String, Object> lstPrinterProperties = new Dictionary<String,Object>();
             string query = string.Format("SELECT * from Win32_Printer WHERE Name LIKE '%{0}'", EscapeWqlString(PrinterName));
-            var searcher = new ManagementObjectSearcher(query);
-            var printers = searcher.Get();
+            using var searcher = new ManagementObjectSearcher(query);
+            using var printers = searcher.Get();
             foreach (var printer in printers)
             {
                 foreach (PropertyData data in printer.Properties)
