@@ -25,9 +25,9 @@ namespace TorveTia.ValraDex.Configuration
         /// <summary>
         /// Checks, if a key exists.
         /// </summary>
-        /// <param name="owaKey"></param>
+        /// <param name="EnumKey"></param>
         /// <returns></returns>
-        public Boolean KeyExists(Enum owaKey)
+        public Boolean KeyExists(Enum EnumKey)
         {
             string sCheck = null;
 
@@ -35,7 +35,7 @@ namespace TorveTia.ValraDex.Configuration
             {
                 // The cast throws when the field carries another EnumAttr type; that case, and a
                 // missing file, both count as "not existing".
-                String key = ((SettingKeysAttr) owaKey.GetAttr()).Key;
+                String key = ((SettingKeysAttr) EnumKey.GetAttr()).Key;
                 sCheck = ReadSetting(key);
             }
             catch (Exception)
@@ -48,12 +48,12 @@ namespace TorveTia.ValraDex.Configuration
         /// <summary>
         /// Read a setting of an xml-configuration file.
         /// </summary>
-        /// <param name="owaKey"></param>
+        /// <param name="EnumKey"></param>
         /// <returns></returns>
-        public String ReadSetting(Enum owaKey)
+        public String ReadSetting(Enum EnumKey)
         {
             // Resolves to the base ReadSetting(String), so a missing key returns null.
-            String key = ((SettingKeysAttr) owaKey.GetAttr()).Key;
+            String key = ((SettingKeysAttr) EnumKey.GetAttr()).Key;
             String sReturn = ReadSetting(key);
 
             return sReturn;
@@ -73,9 +73,9 @@ namespace TorveTia.ValraDex.Configuration
             return sReturn;
         }
 
-        public void WriteSetting(Enum owaKey, String value)
+        public void WriteSetting(Enum EnumKey, String value)
         {
-            String key = ((SettingKeysAttr) owaKey.GetAttr()).Key;
+            String key = ((SettingKeysAttr) EnumKey.GetAttr()).Key;
             this.WriteSetting(key, value);
         }
 
@@ -83,24 +83,24 @@ namespace TorveTia.ValraDex.Configuration
         /// Writes a setting into a configuration file.
         /// 
         /// </summary>
-        /// <param name="owaKey"></param>
+        /// <param name="EnumKey"></param>
         /// <param name="value"></param>
         /// <param name="forceWrite"></param>
-        public void WriteSetting(Enum owaKey, String value, Boolean forceWrite)
+        public void WriteSetting(Enum EnumKey, String value, Boolean forceWrite)
         {
-            String key = ((SettingKeysAttr) owaKey.GetAttr()).Key;
+            String key = ((SettingKeysAttr) EnumKey.GetAttr()).Key;
             this.WriteSetting(key, value, forceWrite);
         }
 
         /// <summary>
         /// Removes a key from a xml configuration file
         /// </summary>
-        /// <param name="owaKey"></param>
-        public void RemoveSetting(Enum owaKey)
+        /// <param name="EnumKey"></param>
+        public void RemoveSetting(Enum EnumKey)
         {
             try
             {
-                String key = ((SettingKeysAttr) owaKey.GetAttr()).Key;
+                String key = ((SettingKeysAttr) EnumKey.GetAttr()).Key;
                 this.RemoveSetting(key);
             }
             catch (Exception e) when (e.InnerException is NullReferenceException)

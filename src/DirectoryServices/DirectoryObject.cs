@@ -60,8 +60,8 @@ namespace TorveTia.ValraDex.DirectoryServices
         }
 
         /// <param name="ServerIP">The name of active directory path.</param>
-        /// <param name="BaseDN">The el dee ap path inside base DN.</param>
-        /// <param name="Username">The user inside the el dee ap path to authenticate.</param>
+        /// <param name="BaseDN">The LDAP path inside base DN.</param>
+        /// <param name="Username">The user inside the LDAP path to authenticate.</param>
         /// <param name="Password">The password of the user.</param>
         public DirectoryObject(String ServerIP, String BaseDN, String Username, String Password)
         {

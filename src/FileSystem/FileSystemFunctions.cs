@@ -483,14 +483,14 @@ namespace TorveTia.ValraDex.FileSystem
         /// </summary>
         public static String GetBackupFileName(String filename, String newFileExtension, bool returnFullPath, int mode)
         {
-            String refixPattern = "";
+            String prefixPattern = "";
             String suffixPattern = "";
 
 
             switch (mode)
             {
                 case 1:
-                    refixPattern = GetBackupAdditionPatterns(mode);
+                    prefixPattern = GetBackupAdditionPatterns(mode);
                     break;
                 case 2:
                     suffixPattern = GetBackupAdditionPatterns(mode);
@@ -499,14 +499,14 @@ namespace TorveTia.ValraDex.FileSystem
                     suffixPattern = GetBackupAdditionPatterns(mode);
                     break;
                 default:
-                    refixPattern = GetBackupAdditionPatterns(mode);
+                    prefixPattern = GetBackupAdditionPatterns(mode);
                     break;
             }
 
 
             // {0} receives the prefix and {1} the suffix, in the order they are passed below.
             String def = "{0}{fn}{1}{fe}";
-            String bck = GetBackupFileName(filename, newFileExtension, returnFullPath, def, refixPattern, suffixPattern);
+            String bck = GetBackupFileName(filename, newFileExtension, returnFullPath, def, prefixPattern, suffixPattern);
 
             return bck;
         }

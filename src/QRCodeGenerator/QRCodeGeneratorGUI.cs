@@ -149,22 +149,22 @@ namespace QRCodeGenerator
     }
 
     /// <summary>
-    /// Void suppresses the warning boxes for automatic refreshes (correction level change, new OTP
+    /// silent suppresses the warning boxes for automatic refreshes (correction level change, new OTP
     /// secret), so only an explicit button click reports missing input. The OTP secret is checked
     /// before the company secret.
     /// </summary>
-    void generateQRCode(bool Void)
+    void generateQRCode(bool silent)
     {
       if (tbOTPSecret.Text.isEmptyString())
       {
-        if (!Void)
+        if (!silent)
         {
           MessageBox.Show("Please define a OTP Secret first!", "QR-Code Generator", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
       }
       else if (QRCodeGeneratorHelpers.isInvalidCompanySecretMode(cboAlgorithmMode.SelectedValue.ToString().toInt32(), tbCompanySecret.Text))
       {
-        if (!Void)
+        if (!silent)
         {
           MessageBox.Show("Please define a Company Secret first!", "QR-Code Generator", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
@@ -384,7 +384,7 @@ namespace QRCodeGenerator
 
     private void tsmiHelp_Click(object sender, EventArgs e)
     {
-      string manualPath = QRCodeGeneratorHelpers.GetOWAManualPath();
+      string manualPath = QRCodeGeneratorHelpers.GetManualPath();
       if (FileSystemFunctions.FileExists(manualPath))
       {
         QRCodeGeneratorHelpers.OpenWithDesktop(manualPath);

@@ -105,7 +105,7 @@ namespace QRCodeGenerator
         /// <summary>
         /// A relative manual path counts from the program's folder.
         /// </summary>
-        public static String GetOWAManualPath()
+        public static String GetManualPath()
         {
             return Path.Combine(ProgramFolder, GetSetting(ManualPath));
         }

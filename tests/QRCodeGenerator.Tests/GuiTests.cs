@@ -242,7 +242,7 @@ namespace QRCodeGenerator.Tests
             using (QRCodeGeneratorGUI form = Open())
             {
                 ToolStripMenuItem help = Get<ToolStripMenuItem>(form, "tsmiHelp");
-                String manual = QRCodeGeneratorHelpers.GetOWAManualPath();
+                String manual = QRCodeGeneratorHelpers.GetManualPath();
                 Assert.Contains("not found!", AnswerOK(help.PerformClick).Single());
 
                 File.WriteAllText(manual, "manual");

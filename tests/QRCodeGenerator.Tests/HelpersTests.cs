@@ -50,7 +50,7 @@ namespace QRCodeGenerator.Tests
             File.Delete(Path.Combine(folder, "QRCodeGenerator.settings.config"));
             Assert.Equal("localhost", QRCodeGeneratorHelpers.GetSetting(QRCodeGeneratorHelpers.SmtpHost));
             Assert.False(QRCodeGeneratorHelpers.isDevMode());
-            Assert.Equal(Path.Combine(folder, "manual.pdf"), QRCodeGeneratorHelpers.GetOWAManualPath());
+            Assert.Equal(Path.Combine(folder, "manual.pdf"), QRCodeGeneratorHelpers.GetManualPath());
         }
 
         [Fact]

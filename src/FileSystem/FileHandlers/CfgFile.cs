@@ -244,7 +244,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 			if (!CaseSensitive)
 				Entry = Entry.ToLower();
 			
-			int CountOfKeysInSection = -1;
+			int CommentedEntryLinenumber = -1;
 			
 			int SectionLinenumber = SearchSectionLineNumber(Caption, false);
 			// A missing section is appended at the end of the file, together with its entry.
@@ -282,7 +282,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 								lines[i] = s2;
 								return true;
 							}
-							CountOfKeysInSection = i;
+							CommentedEntryLinenumber = i;
 						}
 					} else {
 						if (s.StartsWith(Entry + "=")) {
@@ -294,8 +294,8 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 			}
 			// Insert after the last commented-out line for this key, otherwise directly below the
 			// section header.
-			if (CountOfKeysInSection > 0)
-				lines.Insert(CountOfKeysInSection + 1, Entry + "=" + Value);
+			if (CommentedEntryLinenumber > 0)
+				lines.Insert(CommentedEntryLinenumber + 1, Entry + "=" + Value);
 			else
 				lines.Insert(SectionLinenumber + 1, Entry + "=" + Value);
 			return true;

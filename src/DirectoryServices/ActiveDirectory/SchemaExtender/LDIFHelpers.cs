@@ -162,19 +162,19 @@ namespace TorveTia.ValraDex.DirectoryServices.ActiveDirectory.SchemaExtender
                 // Example: -j "C:\logs" -i -f "C:\ext.ldf".
                 String Arguments = "-j " + LogFileFolder + " -i -f " + LdifFileName;
 
-                Process process1 = new Process();
-                process1.StartInfo.FileName = LdifdeEXE;
-                process1.StartInfo.Arguments = Arguments;
+                Process process = new Process();
+                process.StartInfo.FileName = LdifdeEXE;
+                process.StartInfo.Arguments = Arguments;
                 // UseShellExecute must be false when standard output is redirected. CreateNoWindow
                 // keeps the console window hidden.
-                process1.StartInfo.UseShellExecute = false;
-                process1.StartInfo.CreateNoWindow = true;
-                process1.StartInfo.RedirectStandardOutput = true;
-                process1.Start();
+                process.StartInfo.UseShellExecute = false;
+                process.StartInfo.CreateNoWindow = true;
+                process.StartInfo.RedirectStandardOutput = true;
+                process.Start();
                 // The output is read to its end, so a full pipe cannot stop the tool.
-                process1.StandardOutput.ReadToEnd();
-                process1.WaitForExit();
-                process1.Close();
+                process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                process.Close();
             }
             catch (Exception ex)
             {
