@@ -7,8 +7,8 @@ namespace TorveTia.ValraDex.Types
     /// inherit the usage.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
-    public   class EnumAttr : Attribute
+    public class EnumAttr : Attribute
     {
-        public            EnumAttr() { }
+        public EnumAttr() { }
     }
 }

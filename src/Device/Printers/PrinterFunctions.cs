@@ -117,10 +117,9 @@ namespace TorveTia.ValraDex.Device.Printers
 
         public static Object GetPrinterProperty(String PrinterName, String propertyName)
         {
-            var test = GetPrinterPropertiesKV(PrinterName);
             // The indexer throws KeyNotFoundException for an unknown property or when no printer
             // matches.
-            return test[propertyName];
+            return GetPrinterPropertiesKV(PrinterName)[propertyName];
         }
 
     }

@@ -160,17 +160,14 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 				// Create truncates an existing file, so nothing of its old content stays behind.
 				using FileStream fsNew = new FileStream(MergeIntoFile, FileMode.Create, FileAccess.Write);
 
-				string NewFile = null;
 				// Parts are appended in list order. When requested, each part is deleted right
 				// after it has been copied.
 				foreach ( string PartFile in PartFileNames ) {
 					int read = 0;
 					byte[] buffer = new byte[1024];
 					
-					NewFile = PartFile;
-					
 					// A missing part throws FileNotFoundException instead of merging nothing for it.
-					using FileStream reader = new FileStream(NewFile, FileMode.Open, FileAccess.Read);
+					using FileStream reader = new FileStream(PartFile, FileMode.Open, FileAccess.Read);
 					while ((read = reader.Read(buffer, 0, 1024)) > 0) {
 						fsNew.Write(buffer, 0, read);
 					}
@@ -178,7 +175,7 @@ namespace TorveTia.ValraDex.FileSystem.FileHandlers
 					fsNew.Flush();
 					reader.Close();
 					if (DeletePartFileNames) {
-						File.Delete(NewFile);
+						File.Delete(PartFile);
 					}
 				}
 				fsNew.Close();

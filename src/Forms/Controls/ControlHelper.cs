@@ -40,9 +40,8 @@ namespace TorveTia.ValraDex.Forms.Controls
             // control's handle. Invoke then runs the action there and blocks until it finishes.
             if (ctl.InvokeRequired == true)
             {
-                // The cast gives Invoke a concrete delegate type, and ctl is passed as its single
-                // argument.
-                ctl.Invoke((Action<TControl>)action, ctl);
+                // ctl is passed as the action's single argument.
+                ctl.Invoke(action, ctl);
             }
             else
             {
@@ -66,7 +65,7 @@ namespace TorveTia.ValraDex.Forms.Controls
             if (ctl.InvokeRequired == true)
             {
                 // Invoke returns object, so the result is cast back to TResult.
-                return (TResult)ctl.Invoke((ControlFunc<TControl, TResult>)func, ctl);
+                return (TResult)ctl.Invoke(func, ctl);
             }
             else
             {
