@@ -69,7 +69,7 @@ namespace TorveTia.ValraDex.Compare
         /// <returns></returns>
         public static Boolean isValidPort(int port)
         {
-            return CompareFunctions.isBetween(port, 1, 65535);
+            return CompareFunctions.isBetween(port, 1, Network.NetworkFunctions.MAX_PORT_NUMBER);
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace TorveTia.ValraDex.Compare
         public static Boolean isValidPort(string port)
         {
             // The fallback 0 lies outside 1..65535, so it always gives false.
-            return CompareFunctions.isBetween(Conversion.ConversionFunctions.toInt32(port, 0), 1, 65535);
+            return CompareFunctions.isBetween(Conversion.ConversionFunctions.toInt32(port, 0), 1, Network.NetworkFunctions.MAX_PORT_NUMBER);
         }
 
 

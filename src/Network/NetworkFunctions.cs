@@ -102,7 +102,7 @@ namespace TorveTia.ValraDex.Network
             }
             catch (SocketException e)
             {
-                if (e.ErrorCode == 10061) //WSAECONNREFUSED
+                if (e.ErrorCode == (int)SocketError.ConnectionRefused)
                     //no one listening on the port
                     ret = false;
                 else

@@ -12,7 +12,7 @@ namespace TorveTia.ValraDex.Network.Http
     public abstract class HttpServer
     {
         protected int port;
-        protected IPAddress ip = IPAddress.Parse("0.0.0.0");
+        protected IPAddress ip = IPAddress.Any;
         public String ServerName;
 
         // this is a socket object
@@ -73,10 +73,10 @@ namespace TorveTia.ValraDex.Network.Http
                 }
                 catch (Exception e)
                 {
-                    // Error 10004 is taken as the listener having been stopped. Any other error is
+                    // An interrupted call means the listener was stopped. Any other error is
                     // logged and accepting continues.
                     int lastSocketError = Marshal.GetLastWin32Error();
-                    if (lastSocketError == 10004)
+                    if (lastSocketError == (int)SocketError.Interrupted)
                     {
                         //we aren't listening anymore => running = false
                         running = false;
